@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// NONE is 0, so an unset field of this type reads as no annotation.
+/// </summary>
+public enum AN_PlusBtnAnnotation {
+
+    ANNOTATION_NONE = 0,
+    ANNOTATION_BUBBLE = 1,
+    ANNOTATION_INLINE = 2
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class SA_Texture : MonoBehaviour {
+
+	void Awake(){
+		// Gives this renderer its own copy of the material before any texture swap.
+		GetComponent<Renderer>().material = new Material(GetComponent<Renderer>().material);
+	}
+
+	public Texture texture {
+		get {
+			
+			return GetComponent<Renderer>().material.mainTexture;
+		}
+		
+		
+		set {
+	
+			GetComponent<Renderer>().material.mainTexture = value;
+		}
+		
+	}
+}

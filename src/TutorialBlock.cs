@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TutorialBlock : Block
+{
+	protected override void Update ()
+	{
+
+	}
+}

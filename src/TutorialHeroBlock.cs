@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TutorialHeroBlock : HeroBlock
+{
+	protected override void Update ()
+	{
+
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TutorialSpecialBlock : SpecialBlock
+{
+	protected override void Update ()
+	{
+
+	}
+}

@@ -1,0 +1,109 @@
+using UnityEngine;
+
+public class UIMainManager : MonoBehaviour
+{
+	[SerializeField] private BGMoverContainer bg;
+	[SerializeField] private tk2dSpriteAnimator hero;
+
+	public void SetMainCharacter()
+	{
+		string id = UserData.Shared.UnitID;
+
+		HeroData data = GameData.Shared.GetData<HeroData>(id);
+		hero.Play(data.spriteName + "_Walk");
+	}
+
+	void Update()
+	{
+		bg.Move(-450 * Time.deltaTime);
+	}
+
+	public void OnStartClick()
+	{
+		GameController.Shared.State = GAME_STATE.NextWave;
+
+		BlockManager.Shared.SetHeroBlock();
+
+		SoundManager.Shared.PlaySFX(SoundConstants.kSFX_START);
+
+		UIBlackInOut service = UIResourceManager.Shared.CreateUIBlackInOut();
+		service.OnFinishAction += DestroyMain;
+
+		UserData.Shared.PlayCount++;
+		UserData.Shared.SaveData();
+	}
+
+	private void ActionConnectionResultReceived(GooglePlayConnectionResult result) 
+	{
+		GooglePlayConnection.ActionConnectionResultReceived -= ActionConnectionResultReceived;
+		if (result.IsSuccess)
+		{
+			Debug.Log("Connected!");
+		} 
+		else 
+		{
+			Debug.Log("Conection failed with code: " + result.code);
+		}
+	}
+
+	public void OnGameCenterClick()
+	{
+		LeaderboardManager.Shared.GetLeaderBoard();
+	}
+
+	public void OnCartClick()
+	{
+		UIBlackInOut service = UIResourceManager.Shared.CreateUIBlackInOut();
+		service.OnFinishAction += CreateUIIAP;
+	}
+
+	public void OnUpgradeClick()
+	{
+		UIBlackInOut service = UIResourceManager.Shared.CreateUIBlackInOut();
+		service.OnFinishAction += CreateUIUpgrade;
+	}
+
+	public void OnCharacterChangeClick()
+	{
+		UIBlackInOut service = UIResourceManager.Shared.CreateUIBlackInOut();
+		service.OnFinishAction += CreateUICharacterChange;
+	}
+
+	public void OnOptionClick()
+	{
+		UIOptionManager service = UIResourceManager.Shared.CreateUIOptionManager();
+	}
+
+	public void DestroyMain(UIBlackInOut black)
+	{
+		black.FadeOut();
+		black.OnFinishAction -= DestroyMain;
+		Destroy(gameObject);
+		InGameUIManager.Shared.InGameUIInit();
+	}
+
+	public void CreateUICharacterChange(UIBlackInOut black)
+	{
+		black.FadeOut();
+		black.OnFinishAction -= CreateUICharacterChange;
+		UICharacterChangeManager service = UIResourceManager.Shared.CreateUICharacterChangeManager();
+		service.SetCharacterChange();
+		service.OnEnd = SetMainCharacter;
+	}
+
+	public void CreateUIUpgrade(UIBlackInOut black)
+	{
+		black.FadeOut();
+		black.OnFinishAction -= CreateUIUpgrade;
+		UIUpgradeManager service = UIResourceManager.Shared.CreateUIUpgradeManager();
+		service.SetUpgrade();
+	}
+
+	public void CreateUIIAP(UIBlackInOut black)
+	{
+		black.FadeOut();
+		black.OnFinishAction -= CreateUIIAP;
+		UIIAPManager service = UIResourceManager.Shared.CreateUIIAPManager();
+		service.SetIAP(false);
+	}
+}
