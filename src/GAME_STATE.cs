@@ -17,5 +17,6 @@ public enum GAME_STATE {
     Win = 12,
     Lose = 13,
     Tutorial = 14,
-    Ending = 15
+    Ending = 15,
+    Normal = 16
 }

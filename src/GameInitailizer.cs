@@ -1,11 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
-using GameCore;
-using LitJson;
 
-using GDG;
-using GDG.MiniJSON;
 
 public class GameInitailizer : MonoBehaviour {
 	[SerializeField] private Light[] lightList;

@@ -120,7 +120,7 @@ public class UICharacterChangeManager : MonoBehaviour
 		foreach(HeroData data in heroList)
 		{
 			bool isLock = true;
-			if (data.type == HeroType.HERO)
+			if (data.type == HERO_TYPE.Hero)
 			{
 				HeroUnit unit = HeroUnit.New(data);
 

@@ -63,7 +63,7 @@ public class UIResultManager : MonoBehaviour
         UserData.Shared.SaveData();
        
         resultMode = mode;
-        if (resultMode == RESULT_MODE.WIN) {
+        if (resultMode == RESULT_MODE.win) {
 
             SoundManager.Shared.PlaySFX (SoundConstants.kSFX_WIN);
             newBestEffect_particle.Play();
@@ -102,7 +102,7 @@ public class UIResultManager : MonoBehaviour
 
         currentHero = BattleManager.Shared.hero.upperSideUnit as HeroUnit;
 
-        if(currentHero.canRevive == false || resultMode == RESULT_MODE.WIN) {
+        if(currentHero.canRevive == false || resultMode == RESULT_MODE.win) {
             btn_revive.SetActive(false);
         } else {
             btn_revive.SetActive(true);
@@ -224,7 +224,7 @@ public class UIResultManager : MonoBehaviour
     }
 
     public void GoAnalytics() {
-        if(resultMode == RESULT_MODE.WIN) {
+        if(resultMode == RESULT_MODE.win) {
             UnityAnalysticManager.Shared.CustomEvent("Win", new Dictionary<string, object> {
                 { "Hero ID", BattleManager.Shared.hero.Data.id },
                 { "Rough Score", string.Format("Score : {0}", ScoreManager.Shared.RoughScore) },

@@ -136,7 +136,7 @@ public class UIStatusBoard : MonoBehaviour
         if (itemSlot != null)
         {
             
-            if (unit.Data.type == UNIT_TYPE.HERO)
+            if (unit.Data.type == HERO_TYPE.Hero)
             {
                 itemSlot.SetActive(true);
                 if (unit.OwnItem != null)
