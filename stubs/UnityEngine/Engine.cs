@@ -33,10 +33,23 @@ namespace UnityEngine
             return methods[(type, name)] = m;
         }
 
+        static readonly string[] frameMessages = { "Start", "FixedUpdate", "Update", "LateUpdate" };
+
+        // Frame messages through a per-behaviour table (the by-name lookup is too slow for every frame).
+        static void SendFrame(MonoBehaviour mb, int index)
+        {
+            if (mb.frameMethods == null) mb.frameMethods = Array.ConvertAll(frameMessages, n => Find(mb.GetType(), n));
+            if (mb.frameMethods[index] != null) Invoke(mb, mb.frameMethods[index], null);
+        }
+
         internal static void Send(MonoBehaviour mb, string name, object arg = null)
         {
             var m = Find(mb.GetType(), name);
-            if (m == null) return;
+            if (m != null) Invoke(mb, m, arg);
+        }
+
+        static void Invoke(MonoBehaviour mb, MethodInfo m, object arg)
+        {
             object r;
             try { r = m.Invoke(mb, m.GetParameters().Length == 1 ? new[] { arg } : null); }
             catch (TargetInvocationException e) { LogException(e.InnerException); return; }
@@ -150,9 +163,9 @@ namespace UnityEngine
             time += FrameTime * timeScale;
             realTime += FrameTime;
             foreach (var mb in behaviours.ToArray())
-                if (mb.live && !mb.started && !mb.destroyed) { mb.started = true; Send(mb, "Start"); }
-            Phase("FixedUpdate");
-            Phase("Update");
+                if (mb.live && !mb.started && !mb.destroyed) { mb.started = true; SendFrame(mb, 0); }
+            Phase(1);
+            Phase(2);
             foreach (var c in coroutines.ToArray())
             {
                 if (c.done) continue;
@@ -162,7 +175,7 @@ namespace UnityEngine
             coroutines.RemoveAll(c => c.done);
             foreach (var i in invokes.ToArray())
                 if (time + 1e-6 >= i.at && invokes.Remove(i) && !i.owner.destroyed) Send(i.owner, i.method);
-            Phase("LateUpdate");
+            Phase(3);
             while (destroyQueue.Count > 0)
             {
                 var q = destroyQueue.ToArray();
@@ -171,10 +184,10 @@ namespace UnityEngine
             }
         }
 
-        static void Phase(string message)
+        static void Phase(int message)
         {
             foreach (var mb in behaviours.ToArray())
-                if (mb.live && mb.started && !mb.destroyed) Send(mb, message);
+                if (mb.live && mb.started && !mb.destroyed) SendFrame(mb, message);
         }
     }
 }

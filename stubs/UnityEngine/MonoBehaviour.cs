@@ -7,6 +7,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, live, started;
+        internal System.Reflection.MethodInfo[] frameMethods;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -68,6 +69,7 @@ namespace UnityEngine
         int resumeFrame;
         double resumeTime;
         Coroutine waitFor;
+        List<Coroutine> waiters;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -97,13 +99,20 @@ namespace UnityEngine
                 if (!more)
                 {
                     stack.Pop();
-                    if (stack.Count == 0) done = true;
-                    continue;
+                    if (stack.Count > 0) continue;
+                    done = true;
+                    if (waiters != null)   // those waiting for this one go on at once
+                        foreach (var c in waiters) if (!c.done && !c.owner.destroyed && c.owner.go.activeInHierarchy) c.Resume();
+                    return;
                 }
                 var y = top.Current;
                 if (y is IEnumerator nested) { stack.Push(nested); continue; }
                 if (y is WaitForSeconds w) resumeTime = Engine.time + w.seconds;
-                else if (y is Coroutine co) waitFor = co;
+                else if (y is Coroutine co && !co.done)
+                {
+                    waitFor = co;
+                    (co.waiters ??= new List<Coroutine>()).Add(this);
+                }
                 return;
             }
         }
