@@ -38,6 +38,6 @@ namespace UnityEngine
         readonly byte[] data;
         internal TextAsset(byte[] data) { this.data = data; }
         public byte[] bytes { get { return data; } }
-        public string text { get { return Encoding.UTF8.GetString(data); } }
+        public string text { get { return Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
     }
 }
