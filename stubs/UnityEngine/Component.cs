@@ -35,6 +35,5 @@ namespace UnityEngine
                 if (this is MonoBehaviour mb) Engine.SyncBehaviour(mb);
             }
         }
-        public bool isActiveAndEnabled { get { return on && go.activeInHierarchy; } }
     }
 }

@@ -25,14 +25,11 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName)
         {
             var m = Engine.Find(GetType(), methodName);
-            var c = StartCoroutine((IEnumerator)m.Invoke(this, null));
-            if (c != null) c.method = methodName;
-            return c;
+            return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
 
         public void StopCoroutine(IEnumerator routine) { Stop(c => c.routine == routine); }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(string methodName) { Stop(c => c.method == methodName); }
         public void StopAllCoroutines() { Stop(c => true); }
 
         void Stop(System.Predicate<Coroutine> match)
@@ -48,22 +45,20 @@ namespace UnityEngine
 
     public class YieldInstruction { }
 
+    public class AsyncOperation : YieldInstruction { }
+
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get { return true; } }
-    }
+
 
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
-        internal string method;
         internal bool done;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         int resumeFrame;

@@ -6,7 +6,6 @@ namespace UnityEngine
         public static float timeScale { get { return Engine.timeScale; } set { Engine.timeScale = value; } }
         public static float deltaTime { get { return Engine.FrameTime * Engine.timeScale; } }
         public static float time { get { return (float)Engine.time; } }
-        public static int frameCount { get { return Engine.frame; } }
     }
 
     public static class Screen
