@@ -1,0 +1,156 @@
+// The Unity player's part: sets up the engine stand-in, loads the first scene, runs frames and reads typed commands from standard input.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using CatlikeCoding.TextBox;
+using UnityEngine;
+
+static class Program
+{
+	static int Main(string[] args)
+	{
+		string data = null;
+		for (int i = 0; i < args.Length; i++)
+		{
+			if (args[i] == "--data") data = args[++i];
+			else if (args[i] == "--seed") Host.Seed(int.Parse(args[++i]));
+			else if (args[i] == "--no-ads") UnityEngine.Advertisements.Advertisement.adsAvailable = false;
+		}
+		string home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+		Host.PersistentDataPath = data ?? System.IO.Path.Combine(home != "" ? home : Directory.GetCurrentDirectory(), ".puzzlerpg");
+		Directory.CreateDirectory(Host.PersistentDataPath);
+		Host.ResourcesPath = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
+		Host.SceneNames = new[] { "Start", "Test" };
+		Host.SceneBuilder = Build.Scene;
+		Host.PrefabLoader = Build.Prefab;
+		Host.LoadScene(0);
+
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			var p = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (p.Length == 0) continue;
+			Console.WriteLine("> " + string.Join(" ", p));
+			switch (p[0])
+			{
+				case "wait": Frames((int)Math.Round(float.Parse(p[1]) * 60)); break;
+				case "screen": ShowScreen(); break;
+				case "board": Board(); break;
+				case "tap": Tap(p[1], p.Length > 2 ? int.Parse(p[2]) : 1); break;
+				case "drag": Drag(p.Skip(1).Select(c => c.Split(',').Select(int.Parse).ToArray()).ToList()); break;
+				case "key": Host.PressKey(KeyCode.Escape); Frames(1); break;
+				case "pause": Host.ApplicationPause(true); break;
+				case "resume": Host.ApplicationPause(false); break;
+				case "quit": return 0;
+				default: Console.WriteLine("error: unknown command " + p[0]); break;
+			}
+			if (Host.QuitRequested) return 0;
+		}
+		return 0;
+	}
+
+	static void Frames(int n)
+	{
+		for (int i = 0; i < n && !Host.QuitRequested; i++) Host.Step();
+	}
+
+	static IEnumerable<GameObject> Shown() { return Host.SceneObjects().Where(go => go.activeInHierarchy); }
+
+	// The path from the nearest scene root or prefab copy.
+	static string Name(GameObject go)
+	{
+		string s = go.name.Replace("Prefab/", "").Replace("(Clone)", "");
+		bool top = go.transform.parent == null || go.name != s;
+		return top ? s : Name(go.transform.parent.gameObject) + "/" + s;
+	}
+
+	// Buttons, the topmost (newest) first.
+	static List<Button> Buttons() { return Shown().Reverse().SelectMany(go => go.GetComponents<Button>()).Where(b => b.enabled).ToList(); }
+
+	static void ShowScreen()
+	{
+		var gc = GameController.Shared;
+		Console.WriteLine("scene " + Host.SceneNames[Application.loadedLevel] + (gc ? " state " + gc.State : ""));
+		var board = ResourceManager.Shared ? Build.Get<Transform>(ResourceManager.Shared, "BlockContainer") : null;
+		foreach (var go in Shown())
+		{
+			for (var t = go.transform; t != null && board != null; t = t.parent) if (t == board) goto next;
+			string at = Name(go);
+			foreach (var c in go.GetComponents<Component>())
+			{
+				if (c is TextBox box && box.RenderedText != "") Console.WriteLine("text " + at + ": " + box.RenderedText);
+				else if (c is TextMesh mesh && !string.IsNullOrEmpty(mesh.text)) Console.WriteLine("text " + at + ": " + mesh.text);
+				else if (c is tk2dBaseSprite sprite && !string.IsNullOrEmpty(sprite.spriteName)) Console.WriteLine("sprite " + at + ": " + sprite.spriteName);
+				else if (c is tk2dSpriteAnimator anim && anim.CurrentClip != null)
+					Console.WriteLine("anim " + at + ": " + anim.CurrentClip.name + (anim.Playing ? " (playing)" : " (stopped)"));
+				else if (c is tk2dUIToggleButton toggle) Console.WriteLine("toggle " + at + ": " + (toggle.IsOn ? "on" : "off"));
+				else if (c is tk2dUIProgressBar bar) Console.WriteLine("bar " + at + ": " + bar.Value.ToString("0.00"));
+				else if (c is BGMoverContainer bg && bg.moverList.Count > 0) Console.WriteLine("scroll " + at + ": " + bg.moverList[0].position.x.ToString("0"));
+			}
+			next:;
+		}
+		foreach (var b in Buttons()) Console.WriteLine("button " + b.method);
+	}
+
+	static readonly string[] special = { "-", "|", "\\", "/", "o" };
+
+	static void Board()
+	{
+		var bm = BlockManager.Shared;
+		if (!bm) { Console.WriteLine("error: no board"); return; }
+		Console.WriteLine("board: R (row) across, C (column) down");
+		Console.WriteLine("    " + string.Concat(Enumerable.Range(0, GlobalConstants.kROW).Select(r => " R" + r)));
+		for (int c = 0; c < GlobalConstants.kCOLUMN; c++)
+		{
+			string s = "C" + c + "  ";
+			for (int r = 0; r < GlobalConstants.kROW; r++) s += " " + Cell(bm.BlockList[r, c]);
+			Console.WriteLine(s);
+		}
+		Console.WriteLine("legend: G green (Block1), P pink heal (Block2), Y yellow coin (Block3), B blue (Block4), R red (Block5), H hero, M monster, S special (| vertical, - horizontal, / \\ diagonal, o bomb), * doubler, . empty");
+	}
+
+	static string Cell(Block b)
+	{
+		if (b == null) return " .";
+		if (b is HeroBlock h) return h.Data != null && h.Data.type == HERO_TYPE.Hero ? "H " : "M ";
+		if (b is SpecialBlock s) return "S" + special[(int)s.Data.Type];
+		return "GPYBR"[(int)b.BlockType + 1] + (b.IsDoubler ? "*" : " ");
+	}
+
+	static void Tap(string name, int n)
+	{
+		var all = Buttons().Where(b => b.method == name).ToList();
+		if (n < 1 || n > all.Count) { Console.WriteLine("error: no button " + name + (n > 1 ? " " + n : "")); return; }
+		var button = all[n - 1];
+		var toggle = button.GetComponent<tk2dUIToggleButton>();
+		if (toggle) toggle.IsOn = !toggle.IsOn;
+		MethodInfo m = null;
+		for (var t = button.target.GetType(); m == null; t = t.BaseType)
+			m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+		try { m.Invoke(button.target, null); }
+		catch (TargetInvocationException e) { Debug.LogError(e.InnerException.ToString()); }
+		Frames(1);
+	}
+
+	static void Drag(List<int[]> cells)
+	{
+		var bm = BlockManager.Shared;
+		var cam = tk2dCamera.Instance ? tk2dCamera.Instance.ScreenCamera : Camera.main;
+		if (!bm || cells.Count == 0 || cells.Any(c => c.Length != 2 || bm.BlockList[c[0], c[1]] == null))
+		{
+			Console.WriteLine("error: drag needs board cells R,C");
+			return;
+		}
+		Vector3 at = Vector3.zero;
+		for (int i = 0; i < cells.Count && !Host.QuitRequested; i++)
+		{
+			at = cam.WorldToScreenPoint(bm.BlockList[cells[i][0], cells[i][1]].transform.position);
+			Host.SetMouse(at, true);
+			Frames(3);
+		}
+		Host.SetMouse(at, false);
+		Frames(2);
+	}
+}
