@@ -1,6 +1,7 @@
 // The Unity player's part: sets up the engine stand-in, loads the first scene, runs frames and reads typed commands from standard input.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -33,18 +34,25 @@ static class Program
 			var p = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			if (p.Length == 0) continue;
 			Console.WriteLine("> " + string.Join(" ", p));
-			switch (p[0])
+			try
 			{
-				case "wait": Frames((int)Math.Round(float.Parse(p[1]) * 60)); break;
-				case "screen": ShowScreen(); break;
-				case "board": Board(); break;
-				case "tap": Tap(p[1], p.Length > 2 ? int.Parse(p[2]) : 1); break;
-				case "drag": Drag(p.Skip(1).Select(c => c.Split(',').Select(int.Parse).ToArray()).ToList()); break;
-				case "key": Host.PressKey(KeyCode.Escape); Frames(1); break;
-				case "pause": Host.ApplicationPause(true); break;
-				case "resume": Host.ApplicationPause(false); break;
-				case "quit": return 0;
-				default: Console.WriteLine("error: unknown command " + p[0]); break;
+				switch (p[0])
+				{
+					case "wait": Frames((int)Math.Round(float.Parse(p[1], CultureInfo.InvariantCulture) * 60)); break;
+					case "screen": ShowScreen(); break;
+					case "board": Board(); break;
+					case "tap": Tap(p[1], p.Length > 2 ? int.Parse(p[2]) : 1); break;
+					case "drag": Drag(p.Skip(1).Select(c => c.Split(',').Select(int.Parse).ToArray()).ToList()); break;
+					case "key" when p.Length == 2 && p[1] == "escape": Host.PressKey(KeyCode.Escape); Frames(1); break;
+					case "pause": Host.ApplicationPause(true); break;
+					case "resume": Host.ApplicationPause(false); break;
+					case "quit": return 0;
+					default: Console.WriteLine("error: unknown command " + line.Trim()); break;
+				}
+			}
+			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentOutOfRangeException)
+			{
+				Console.WriteLine("error: bad arguments: " + line.Trim());
 			}
 			if (Host.QuitRequested) return 0;
 		}
@@ -138,7 +146,7 @@ static class Program
 	{
 		var bm = BlockManager.Shared;
 		var cam = tk2dCamera.Instance ? tk2dCamera.Instance.ScreenCamera : Camera.main;
-		if (!bm || cells.Count == 0 || cells.Any(c => c.Length != 2 || bm.BlockList[c[0], c[1]] == null))
+		if (!bm || cells.Count == 0 || cells.Any(c => c.Length != 2 || c.Any(i => i < 0 || i > 5) || bm.BlockList[c[0], c[1]] == null))
 		{
 			Console.WriteLine("error: drag needs board cells R,C");
 			return;

@@ -1,0 +1,43 @@
+// Runs the built player in a process of its own (the game keeps its singletons in statics): a command script in, the transcript out.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+
+static class PlayerRun
+{
+	public static string NewDataDir()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "puzzlerpg-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	public static string Run(string dataDir, int seed, params string[] commands)
+	{
+		var start = new ProcessStartInfo("dotnet") {
+			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
+		foreach (var a in new[] { Path.Combine(AppContext.BaseDirectory, "Player.dll"), "--data", dataDir, "--seed", seed.ToString() })
+			start.ArgumentList.Add(a);
+		using (var p = Process.Start(start))
+		{
+			var log = p.StandardError.ReadToEndAsync();
+			var output = p.StandardOutput.ReadToEndAsync();
+			p.StandardInput.Write(string.Join("\n", commands) + "\n");
+			p.StandardInput.Close();
+			if (!p.WaitForExit(180000)) { p.Kill(); throw new TimeoutException("player did not finish"); }
+			if (p.ExitCode != 0) throw new Exception("player exited with " + p.ExitCode + ": " + log.Result);
+			return output.Result;
+		}
+	}
+
+	// What the n-th (0-based) command with this name printed.
+	public static string After(string transcript, string command, int n = 0)
+	{
+		var parts = ("\n" + transcript).Split("\n> ").Skip(1).Where(s => s.Split('\n')[0] == command || s.StartsWith(command + " ")).ToList();
+		return parts[n].Substring(parts[n].IndexOf('\n') + 1);
+	}
+
+	public static List<string> Lines(string text) { return text.Split('\n', StringSplitOptions.RemoveEmptyEntries).ToList(); }
+}
