@@ -43,11 +43,11 @@ static class Build
 	static bool Placeable(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
 
 	// Gives each serialized GameObject/Component field (or list of them) that is still empty a blank placeholder child.
-	public static void Fill(Component c, params string[] skip)
+	public static void Fill(Component c)
 	{
 		foreach (var f in Fields(c.GetType()))
 		{
-			if (dynamicFields.Contains(f.Name) || skip.Contains(f.Name)) continue;
+			if (dynamicFields.Contains(f.Name)) continue;
 			Type t = f.FieldType, el = Element(t);
 			object v = f.GetValue(c);
 			if (el != null && Placeable(el) && (v == null || ((IList)v).Count == 0))
@@ -124,7 +124,7 @@ static class Build
 		foreach (var m in methods) Tap(Child(target, m), target, m);
 	}
 
-	// Unity never leaves a serialized list null; the movers and the hero mark need their sizes and clips.
+	// As Unity loads them: serialized lists never null, blocks know their own transform and collider, movers and marks have sizes and clips.
 	static void Finish(GameObject root)
 	{
 		foreach (var mb in root.GetComponentsInChildren<MonoBehaviour>(true))
