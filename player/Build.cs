@@ -194,7 +194,7 @@ static class Build
 	{
 		var camGo = new GameObject("Camera");
 		camGo.transform.position = new Vector3(0, 0, -500);
-		camGo.AddComponent<Camera>().orthographicSize = 640;
+		camGo.AddComponent<Camera>().orthographicSize = 1024;
 		if (index == 0)
 		{
 			var init = new GameObject("GameInitailizer").AddComponent<GameInitailizer>();
@@ -210,7 +210,7 @@ static class Build
 		camGo.AddComponent<InputManager>();
 		var touch = camGo.AddComponent<CameraTouchHelper>();
 		Fill(touch);
-		touch.rightAnchor.transform.localPosition = new Vector3(360, 0, 0);
+		touch.rightAnchor.transform.localPosition = new Vector3(512, 0, 0);
 
 		var sound = new GameObject("SoundManager").AddComponent<SoundManager>();
 		var bgm = Make<AudioSource>(sound, "bgm");

@@ -23,6 +23,7 @@ static class Program
 		Host.PersistentDataPath = data ?? System.IO.Path.Combine(home != "" ? home : Directory.GetCurrentDirectory(), ".puzzlerpg");
 		Directory.CreateDirectory(Host.PersistentDataPath);
 		Host.ResourcesPath = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
+		Host.SetScreen(1024, 2048);   // one pixel a world unit, exactly: a finger on a cell hits its block's centre
 		Host.SceneNames = new[] { "Start", "Test" };
 		Host.SceneBuilder = Build.Scene;
 		Host.PrefabLoader = Build.Prefab;
@@ -74,8 +75,15 @@ static class Program
 		return top ? s : Name(go.transform.parent.gameObject) + "/" + s;
 	}
 
-	// Buttons, the topmost (newest) first.
-	static List<Button> Buttons() { return Shown().Reverse().SelectMany(go => go.GetComponents<Button>()).Where(b => b.enabled).ToList(); }
+	// Buttons in tap order: the newest (topmost) scene root first, and within a root in creation order.
+	static List<Button> Buttons()
+	{
+		var all = Host.SceneObjects().ToList();
+		return Shown().SelectMany(go => go.GetComponents<Button>()).Where(b => b.enabled)
+			.OrderByDescending(b => all.IndexOf(Root(b.transform))).ToList();
+	}
+
+	static GameObject Root(Transform t) { return t.parent == null ? t.gameObject : Root(t.parent); }
 
 	static void ShowScreen()
 	{
