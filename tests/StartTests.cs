@@ -3,14 +3,20 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-public class StartTests
+public class StartTests : System.IDisposable
 {
+	readonly System.Collections.Generic.List<string> dirs = new System.Collections.Generic.List<string>();
+
+	string NewDataDir() { dirs.Add(PlayerRun.NewDataDir()); return dirs[dirs.Count - 1]; }
+
+	public void Dispose() { foreach (var d in dirs) Directory.Delete(d, true); }
+
 	static readonly string[] startRun = { "wait 4", "tap OnStartClick", "wait 8", "screen", "board" };
 
 	[Fact]
 	public void J1_MainMenuShownInReadyState()
 	{
-		string screen = PlayerRun.After(PlayerRun.Run(PlayerRun.NewDataDir(), 1, "wait 4", "screen"), "screen");
+		string screen = PlayerRun.After(PlayerRun.Run(NewDataDir(), 1, "wait 4", "screen"), "screen");
 		Assert.Contains("scene Test state Ready", screen);
 		Assert.Contains("anim UIMain/hero: Hero_SwordMan_Walk (playing)", screen);
 		foreach (var b in new[] { "OnStartClick", "OnOptionClick", "OnUpgradeClick", "OnCharacterChangeClick", "OnCartClick" })
@@ -20,7 +26,7 @@ public class StartTests
 	[Fact]
 	public void J2_StartRunShowsBattleAndFirstTutorials()
 	{
-		string t = PlayerRun.Run(PlayerRun.NewDataDir(), 1, startRun.Concat(new[] {
+		string t = PlayerRun.Run(NewDataDir(), 1, startRun.Concat(new[] {
 			"tap OnBGClick", "wait 1", "screen", "tap OnBGClick", "wait 1", "screen", "tap OnBGClick", "wait 1", "screen" }).ToArray());
 		string game = PlayerRun.After(t, "screen");
 		Assert.Contains("state HeroTurn", game);
@@ -46,7 +52,7 @@ public class StartTests
 	[Fact]
 	public void J21_ProgressIsSavedObscuredAndTutorialsSeenStaySeen()
 	{
-		string data = PlayerRun.NewDataDir();
+		string data = NewDataDir();
 		PlayerRun.Run(data, 1, startRun.Concat(new[] { "tap OnBGClick", "wait 1", "tap OnBGClick", "wait 1", "tap OnBGClick", "wait 1" }).ToArray());
 		var files = Directory.GetFiles(data, "*", SearchOption.AllDirectories);
 		Assert.NotEmpty(files);
