@@ -19,6 +19,9 @@ public abstract class SA_Singleton<T> : MonoBehaviour where T : MonoBehaviour
 
 	public static T instance { get { return Instance; } }
 
+	// The device's service outlives the scenes.
+	protected void Awake() { DontDestroyOnLoad(gameObject); }
+
 	// Runs an answer on the next frame, as the device's service answers later than the call.
 	protected void Later(Action answer) { StartCoroutine(NextFrame(answer)); }
 

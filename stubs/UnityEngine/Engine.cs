@@ -141,9 +141,9 @@ namespace UnityEngine
 
         internal static void LoadScene(int index)
         {
-            foreach (var go in objects.ToArray()) if (go.transform.parentT == null) DestroyNow(go);
-            coroutines.Clear();
-            invokes.Clear();
+            foreach (var go in objects.ToArray()) if (go.transform.parentT == null && !go.kept) DestroyNow(go);
+            coroutines.RemoveAll(c => !c.owner.go.kept);
+            invokes.RemoveAll(i => !i.owner.go.kept);
             destroyQueue.Clear();
             loadedLevel = index;
             pending = new List<GameObject>();

@@ -7,7 +7,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool active = true, template, dying;
+        internal bool active = true, template, dying, kept;
         readonly Transform t;
 
         public GameObject() : this("New Game Object") { }

@@ -27,6 +27,7 @@ namespace UnityEngine
 
         public static void Destroy(Object o) { if (!Dead(o)) Engine.destroyQueue.Add(o); }
         public static void DestroyImmediate(Object o) { Engine.DestroyNow(o); }
+        public static void DontDestroyOnLoad(Object o) { (o is Component c ? c.gameObject : (GameObject)o).kept = true; }
 
         public static Object FindObjectOfType(Type type)
         {
