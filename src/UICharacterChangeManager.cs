@@ -243,7 +243,7 @@ public class UICharacterChangeManager : MonoBehaviour
 			}
 			else
 			{
-				IAPManager.Shared.OnSuccessPurchase += OnSuccessPurchase;
+				IAPManager.Shared.OnSuccessPurchase = OnSuccessPurchase;
 				IAPManager.Shared.PurchaseItem(iapData.AppID);
 
 			int items = UserData.Shared.OwnUnitIDList.Count;
