@@ -220,7 +220,14 @@ static class Build
 		Set(sound, "sfxList", Enumerable.Range(0, 4).Select(i => Make<AudioSource>(sound, "sfx" + i)).ToArray());
 
 		new GameObject("UIResourceManager").AddComponent<UIResourceManager>();
+		// Awoken before ResourceManager (which turns it off), so that its first On() does not run its Awake and Off() again.
+		var loading = new GameObject("ShotLoading").AddComponent<ShotLoading>();
+		Fill(loading);
+		var loadingText = Get<TextBox>(loading, "loadingText");
+		loadingText.SetText("Loading");   // ShotLoading rewrites it only after a second
+		loadingText.RenderText();
 		var res = new GameObject("ResourceManager").AddComponent<ResourceManager>();
+		Set(res, "shotLoading", loading);
 		var board = Child(res, "BlockContainer");
 		board.transform.localPosition = new Vector3(-270, -80, 0);
 		Set(res, "BlockContainer", board.transform);
@@ -243,7 +250,8 @@ static class Build
 		Tap(Get<tk2dSprite>(ui, "skillIcon2").gameObject, ui, "UseSkill_Upgrade");
 		Tap(Get<GameObject>(ui, "shuffleBtn"), ui, "OnShuffleClick");
 
-		new GameObject("CheckCheat").AddComponent<CheckCheat>();
+		var cheat = new GameObject("CheckCheat").AddComponent<CheckCheat>();
+		Tap(cheat.gameObject, cheat, "WhatTheFuck");   // no detector here: the handler it would call is tappable
 
 		var gcGo = new GameObject("GameController");
 		gcGo.AddComponent<GameStateMachine>();
@@ -384,8 +392,8 @@ static class Build
 				Taps(rnd, "OnOKClick");
 				return true;
 			case "bg_Gem": Fill(Add<UIGem>(root)); return true;
-			case "bg_allCharacter": Fill(Add<UIAllCharactersUnlock>(root)); return true;
-			case "bg_DoubleGem": Add<UIDoubleGem>(root); return true;
+			case "bg_allCharacter": Fill(Add<UIAllCharactersUnlock>(root)); Add<tk2dSprite>(root).spriteName = name; return true;
+			case "bg_DoubleGem": Add<UIDoubleGem>(root); Add<tk2dSprite>(root).spriteName = name; return true;
 			case "UITutorial1":
 			case "UITutorial3":
 			case "UITutorial4":

@@ -103,6 +103,7 @@ static class Program
 					Console.WriteLine("anim " + at + ": " + anim.CurrentClip.name + (anim.Playing ? " (playing)" : " (stopped)"));
 				else if (c is tk2dUIToggleButton toggle) Console.WriteLine("toggle " + at + ": " + (toggle.IsOn ? "on" : "off"));
 				else if (c is tk2dUIProgressBar bar) Console.WriteLine("bar " + at + ": " + bar.Value.ToString("0.00"));
+				else if (c is AudioSource music && music.loop && music.isPlaying) Console.WriteLine("music " + at + ": " + music.clip.name);
 				else if (c is BGMoverContainer bg && bg.moverList.Count > 0) Console.WriteLine("scroll " + at + ": " + bg.moverList[0].position.x.ToString("0"));
 			}
 			next:;

@@ -63,7 +63,8 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 	public void Purchase(string sku)
 	{
 		Debug.Log("[billing] purchase " + sku + ": not paid");
-		Later(() => ActionProductPurchased(new BillingResult(false, new GooglePurchaseTemplate { SKU = sku })));
+		// The store's purchase dialog takes a frame longer than other answers, so the loading screen under it can be seen.
+		Later(() => Later(() => ActionProductPurchased(new BillingResult(false, new GooglePurchaseTemplate { SKU = sku }))));
 	}
 
 	public void Consume(string sku)
