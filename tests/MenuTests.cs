@@ -245,6 +245,19 @@ public class MenuTests : IDisposable
 	}
 
 	[Fact]
+	public void J18_RandomRevealsTwoDifferentHeroesThenHidesItself()
+	{
+		string t = RunInside(NewDataDir(), new string[0], "wait 3", "paid ActionProductConsumed gem_100", "tap OnCharacterChangeClick", "wait 1",
+			"tap OnRandomClick", "wait 1", "screen", "tap OnOKClick", "tap OnRandomClick", "wait 1", "screen");
+		var heroes = new[] { 0, 1 }.Select(i => PlayerRun.Lines(PlayerRun.After(t, "screen", i)).Single(l => l.StartsWith("text bg_Random/randomHeroName: ")).Substring(31)).ToList();
+		Assert.Equal(2, heroes.Except(new[] { "Swordsman", "Princess" }).Distinct().Count());
+		Assert.Contains("button OnRandomClick", PlayerRun.After(t, "screen"));
+		string second = PlayerRun.After(t, "screen", 1);
+		Assert.Contains("text UICharacterChange/txt_gem: 0", second);
+		Assert.DoesNotContain("OnRandomClick", second);
+	}
+
+	[Fact]
 	public void J20_BackKeyAsksToQuitAndYesQuits()
 	{
 		string t = PlayerRun.Run(NewDataDir(), 1, "wait 3", "key escape", "screen", "tap btn2Clicked", "screen", "key escape", "tap btn1Clicked", "screen");
