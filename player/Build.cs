@@ -343,6 +343,15 @@ static class Build
 			case "UIResult":
 				var result = Add<UIResultManager>(root);
 				Fill(result);
+				var revive = Get<GameObject>(result, "btn_revive").transform;
+				foreach (var n in new[] { "btn_revive", "txt_Win", "txt_lose", "effect_Win", "effect_lose", "dubbler_effect", "img_revive", "img_revive2", "img_gem", "img_gem2" })
+				{
+					var shown = Get<GameObject>(result, n);
+					shown.AddComponent<tk2dSprite>().spriteName = n;
+					if (n.StartsWith("img_")) shown.transform.parent = revive;   // the revive button's faces
+				}
+				foreach (var n in new[] { "revive_gem", "revive_gem2" }) Get<TextBox>(result, n).transform.parent = revive;
+				Get<TweenScale>(result, "newBestEffect").gameObject.AddComponent<tk2dSprite>().spriteName = "newBest";
 				Taps(result, "btnMainClicked", "btnRetryClicked");
 				Tap(Get<GameObject>(result, "btn_revive"), result, "btnReviveClicked");
 				return true;
