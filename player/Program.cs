@@ -166,6 +166,8 @@ static class Program
 			Host.SetMouse(at, true);
 			Frames(3);
 		}
+		foreach (var go in Shown().Where(g => Name(g).StartsWith("BlockManager/")))
+			if (go.GetComponent<TextBox>() is TextBox box && box.RenderedText != "") Console.WriteLine("held text " + Name(go) + ": " + box.RenderedText.Replace('\n', ' '));
 		Host.SetMouse(at, false);
 		Frames(2);
 	}
