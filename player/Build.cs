@@ -251,6 +251,7 @@ static class Build
 		gc.enemyAI = gcGo.AddComponent<EnemyAI>();
 		gc.heroGuide = gcGo.AddComponent<HeroPlayGuide>();
 		Fill(gc.heroGuide);
+		gc.heroGuide.point.gameObject.AddComponent<tk2dSprite>().spriteName = "point";
 		Fill(gc);
 		Taps(gc, "OnPause");
 	}
@@ -436,6 +437,7 @@ static class Build
 				Set(unit, "progressHp", Make<tk2dUIProgressBar>(hpParent.transform, "progressHp"));
 				Set(unit, "textHp", Make<TextBox>(hpParent.transform, "textHp"));
 				Fill(unit);
+				if (unit is MonsterUnit) Get<ParticleSystem>(unit, "coinBoostEffect").loop = true;
 				return true;
 			case "Block":
 			case "HeroBlock":

@@ -37,7 +37,8 @@ namespace UnityEngine
         public float duration { get; set; } = 1;
         public int maxParticles { get; set; } = 1000;
         public Color startColor { get; set; } = Color.white;
-        public bool isPlaying { get { return playing && Engine.time < end; } }
+        public bool loop { get; set; }
+        public bool isPlaying { get { return playing && (loop || Engine.time < end); } }
         public void Play() { playing = true; end = Engine.time + duration; }
         public void Stop() { playing = false; }
     }
