@@ -111,9 +111,11 @@ public class BattleTests : System.IDisposable
 	public void J5_OneShotKillHealsEarnsScoresDropsGemAndOpensShop()
 	{
 		var chain = Chain(Board(Play(2, "board")), "BR");
-		string t = Play(2, Drag(chain), "wait 2.2", "screen", "wait 2", "screen", "tap OnBGClick 1", "tap OnEXITClick", "wait 1.2", "screen");
+		string t = Play(2, Drag(chain), "wait 1.8", "screen", "wait 0.4", "screen", "wait 2", "screen", "tap OnBGClick 1", "tap OnEXITClick", "wait 1.2", "screen");
 		Assert.EndsWith("-Defeat-", Held(t));
-		string dead = PlayerRun.After(t, "screen");
+		Assert.True(chain.Count > 6);
+		Assert.Contains("text Effect/Effect_CheerUp_2: Good!", PlayerRun.After(t, "screen"));
+		string dead = PlayerRun.After(t, "screen", 1);
 		Assert.Contains("state MonsterDead", dead);
 		Assert.Contains("anim Effect/Effect_OneShotOneKill: effect", dead);
 		Assert.Contains("text BattleNumber/text: +10\nsprite BattleNumber/sprite: block2", dead);
@@ -121,10 +123,10 @@ public class BattleTests : System.IDisposable
 		Assert.Contains("text InGameUI/coinText: 8\n", dead);
 		Assert.Contains("text InGameUI/stageText: " + (2 * (chain.Count - 1) + 200) + "\n", dead);
 		Assert.Contains("anim DropGem/gemSprite: small_gem", dead);
-		string shop = PlayerRun.After(t, "screen", 1);
+		string shop = PlayerRun.After(t, "screen", 2);
 		Assert.Contains("state Shop", shop);
 		Assert.Contains("button OnBuyClick", shop);
-		Assert.Contains("text BattleNumber/text: +1\nsprite BattleNumber/sprite: gem1", PlayerRun.After(t, "screen", 2));
+		Assert.Contains("text BattleNumber/text: +1\nsprite BattleNumber/sprite: gem1", PlayerRun.After(t, "screen", 3));
 	}
 
 	[Fact]
