@@ -238,6 +238,7 @@ static class Build
 		Set(ui, "skillIcon2", Make<tk2dSprite>(slot2.transform, "skillIcon2"));
 		Fill(ui);
 		foreach (var n in new[] { "skillReadyObj", "skillReadyObj2", "shuffleBtn" }) Get<GameObject>(ui, n).SetActive(false);
+		foreach (var n in new[] { "skillReadyObj", "skillReadyObj2" }) Get<GameObject>(ui, n).AddComponent<tk2dSprite>().SetSprite("skill_ready");
 		foreach (var n in new[] { "skillIcon", "skillIcon2" }) Get<tk2dSprite>(ui, n).gameObject.SetActive(false);
 		Tap(Get<tk2dSprite>(ui, "skillIcon").gameObject, ui, "UseSkill");
 		Tap(Get<tk2dSprite>(ui, "skillIcon2").gameObject, ui, "UseSkill_Upgrade");

@@ -121,15 +121,15 @@ static class Program
 		for (int c = 0; c < GlobalConstants.kCOLUMN; c++)
 		{
 			string s = "C" + c + "  ";
-			for (int r = 0; r < GlobalConstants.kROW; r++) s += " " + Cell(bm.BlockList[r, c]);
+			for (int r = 0; r < GlobalConstants.kROW; r++) s += " " + Cell(bm.BlockList[r, c], r, c);
 			Console.WriteLine(s);
 		}
 		Console.WriteLine("legend: G green (Block1), P pink heal (Block2), Y yellow coin (Block3), B blue (Block4), R red (Block5), H hero, M monster, S special (| vertical, - horizontal, / \\ diagonal, o bomb), * doubler, . empty");
 	}
 
-	static string Cell(Block b)
+	static string Cell(Block b, int r, int c)
 	{
-		if (b == null) return " .";
+		if (b == null || b.Row != r || b.Column != c) return " .";   // a block held by two cells shows in one of them only
 		if (b is HeroBlock h) return h.Data != null && h.Data.type == HERO_TYPE.Hero ? "H " : "M ";
 		if (b is SpecialBlock s) return "S" + special[(int)s.Data.Type];
 		return "GPYBR"[(int)b.BlockType + 1] + (b.IsDoubler ? "*" : " ");

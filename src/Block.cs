@@ -26,7 +26,7 @@ public class Block : MonoBehaviour
 
 	private 	BattleEffecter 	bang = null;
 
-	private 	float	scaleValue = 0f;
+	private 	float	scaleValue = 70f;
 
 	private		float	speed = 300f;
 

@@ -113,8 +113,8 @@ public class SkillManager
 			BlockManager.Shared.SelectBlock(block, user, false);
 		}
 		
-		tempRow = selected.Row;
-		tempColumn = selected.Column;
+		tempRow = selected.Row + 1;
+		tempColumn = selected.Column - 1;
 		
 		while( tempRow >= 0 && tempColumn >=0 && tempRow < GlobalConstants.kROW && tempColumn  < GlobalConstants.kCOLUMN)
 		{
@@ -140,8 +140,8 @@ public class SkillManager
 			BlockManager.Shared.SelectBlock(block, user, false);
 		}
 
-		tempRow = selected.Row;
-		tempColumn = selected.Column;
+		tempRow = selected.Row + 1;
+		tempColumn = selected.Column + 1;
 		
 		while( tempRow >= 0 && tempColumn >=0 && tempRow < GlobalConstants.kROW && tempColumn  < GlobalConstants.kCOLUMN)
 		{
