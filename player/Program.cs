@@ -92,7 +92,7 @@ static class Program
 		var board = ResourceManager.Shared ? Build.Get<Transform>(ResourceManager.Shared, "BlockContainer") : null;
 		foreach (var go in Shown())
 		{
-			for (var t = go.transform; t != null && board != null; t = t.parent) if (t == board) goto next;
+			for (var t = go.transform; t != null && board != null; t = t.parent) if (t == board && !go.GetComponent<BattleEffecter>()) goto next;   // effects on blocks show
 			string at = Name(go);
 			foreach (var c in go.GetComponents<Component>())
 			{
