@@ -123,6 +123,48 @@ public class ShopStageTests
 		Assert.Contains("sprite Effect/Effect_SpecialBlock: Block_Sword", t);
 	}
 
+	[Fact]
+	public void J6_SavedUpgradesGiveAFourthSlotRareItemsAndAGemReset()
+	{
+		using var g = Upgraded(2, out string upgrades);
+		Assert.Equal(3, Regex.Matches(upgrades, "txt_upgradeStep: 1/").Count);
+		string t = g.Play(s => s.Contains("state Shop"));
+		var items = Regex.Matches(t, @"(saleItem\d|UIShopItem)/itemSprite: (\w+)").Select(m => m.Groups[2].Value).ToList();
+		Assert.Equal(4, items.Distinct().Count());
+		Assert.Contains(items, i => i == "Skill_Bomb" || i == "Skill_OneType");   // the Rare items
+		int gems = Number(t, @"txtGem: (\d+)");
+		t = g.Do("tap OnResetClick");
+		Assert.Equal(gems - 3, Number(t, @"txtGem: (\d+)"));
+		Assert.NotEqual(items, Regex.Matches(t, @"(saleItem\d|UIShopItem)/itemSprite: (\w+)").Select(m => m.Groups[2].Value).ToList());
+	}
+
+	[Fact]
+	public void J11_MimicComesWithFiveTurnsAndFleesToTheShop()
+	{
+		using var g = Upgraded(2, out _);
+		string t = g.Play(s => s.Contains("sprite MonsterUnit/unitSprite: Mon_Mimic") && heroTurn(s));
+		Assert.Contains("text InGameUI/countLimitText: 5turns", t);
+		for (int i = 4; i >= 0; i--)
+		{
+			var chain = Chain(t, "", "PY");
+			t = g.Do(Drag((chain.Count > 1 ? chain : Chain(t)).Take(2).ToList()), "wait 7");
+			if (i > 0) Assert.Contains("countLimitText: " + i + "turns", t);
+		}
+		Assert.Contains("state Shop", t);
+		Assert.DoesNotContain("Mon_Mimic", t);
+	}
+
+	// A first run played to its end, gems spent in the main menu's upgrades (rare items, a bigger shop, the mimic), a second run.
+	static Game Upgraded(int seed, out string upgrades)
+	{
+		var g = new Game(seed);
+		g.Play(s => s.Contains("state Lose") || s.Contains("state Win"));
+		upgrades = g.Do("wait 3", "tap btnMainClicked", "wait 5", "tap OnBGClick", "wait 2", "tap OnUpgradeClick", "wait 2",
+			"tap OnBuyClick 8", "wait 1", "tap OnBuyClick 7", "wait 1", "tap OnBuyClick 5", "wait 1");
+		g.Do("tap OnBackClick", "wait 2", "tap OnStartClick", "wait 8");
+		return g;
+	}
+
 	sealed class Game : IDisposable
 	{
 		readonly Process p;
