@@ -121,6 +121,8 @@ public class ShopStageTests
 		t = g.Do(Drag(Chain(t, "S"))) + string.Concat(Enumerable.Range(0, 10).Select(i => g.Do("wait 0.3")));
 		Assert.Contains("text Effect/Effect_Combo: Combo 1", t);
 		Assert.Contains("sprite Effect/Effect_SpecialBlock: Block_Sword", t);
+		int n = 0;
+		Assert.DoesNotContain("UITutorial4", g.Play(s => s.Contains("UITutorial4") || ++n > 10));
 	}
 
 	[Fact]
