@@ -118,18 +118,23 @@ static class Program
 		if (!bm) { Console.WriteLine("error: no board"); return; }
 		Console.WriteLine("board: R (row) across, C (column) down");
 		Console.WriteLine("    " + string.Concat(Enumerable.Range(0, GlobalConstants.kROW).Select(r => " R" + r)));
+		var twice = bm.BlockList.Where(b => b != null).GroupBy(b => b).Where(g => g.Count() > 1).Select(g => g.Key).ToList();
 		for (int c = 0; c < GlobalConstants.kCOLUMN; c++)
 		{
 			string s = "C" + c + "  ";
-			for (int r = 0; r < GlobalConstants.kROW; r++) s += " " + Cell(bm.BlockList[r, c], r, c);
+			for (int r = 0; r < GlobalConstants.kROW; r++)
+			{
+				var b = bm.BlockList[r, c];
+				s += " " + Cell(b, twice.Contains(b) && (b.Row != r || b.Column != c));
+			}
 			Console.WriteLine(s);
 		}
 		Console.WriteLine("legend: G green (Block1), P pink heal (Block2), Y yellow coin (Block3), B blue (Block4), R red (Block5), H hero, M monster, S special (| vertical, - horizontal, / \\ diagonal, o bomb), * doubler, . empty");
 	}
 
-	static string Cell(Block b, int r, int c)
+	static string Cell(Block b, bool elsewhere)
 	{
-		if (b == null || b.Row != r || b.Column != c) return " .";   // a block held by two cells shows in one of them only
+		if (b == null || elsewhere) return " .";   // a block held by two cells shows in one of them only
 		if (b is HeroBlock h) return h.Data != null && h.Data.type == HERO_TYPE.Hero ? "H " : "M ";
 		if (b is SpecialBlock s) return "S" + special[(int)s.Data.Type];
 		return "GPYBR"[(int)b.BlockType + 1] + (b.IsDoubler ? "*" : " ");
