@@ -190,7 +190,7 @@ public class ShopStageTests
 		{
 			foreach (var c in commands.Concat(new[] { "screen", "board" })) p.StandardInput.WriteLine(c);
 			var text = new StringBuilder();
-			for (string l; (l = p.StandardOutput.ReadLine()) != null && !l.StartsWith("legend:");) text.Append(l).Append('\n');
+			for (string l; (l = p.StandardOutput.ReadLine()) != null && !l.StartsWith("legend:") && l != "error: no board";) text.Append(l).Append('\n');
 			return text.ToString();
 		}
 
