@@ -202,6 +202,7 @@ public class ShopStageTests
 			{
 				if (Regex.IsMatch(t, @"sprite UI(Tutorial|Unlock)\d")) t = Do("tap OnBGClick 1", "wait 1");
 				else if (t.Contains("state Shop")) t = Do("tap OnBGClick 1", "tap OnEXITClick", "wait 7");
+				else if (t.Contains("button btnReviveClicked")) t = Do("tap btnReviveClicked", "wait 3");
 				else if (t.Contains("state HeroTurn")) t = Do(Drag(Chain(t, must)), "wait 7");
 				else t = Do("wait 1");
 			}
