@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game;
 
 public class BattleTests : System.IDisposable
 {
@@ -20,33 +21,6 @@ public class BattleTests : System.IDisposable
 		return PlayerRun.Run(dirs[dirs.Count - 1], seed, start.Concat(commands).ToArray());
 	}
 
-	// The last board printed: cell kind (first letter) by (R, C).
-	static Dictionary<(int, int), char> Board(string transcript)
-	{
-		var rows = PlayerRun.Lines(transcript.Substring(transcript.LastIndexOf("> board"))).Where(l => Regex.IsMatch(l, "^C\\d")).Take(6).ToList();
-		var g = new Dictionary<(int, int), char>();
-		for (int c = 0; c < 6; c++) for (int r = 0; r < 6; r++) g[(r, c)] = rows[c][5 + 3 * r];
-		return g;
-	}
-
-	// The longest path from the hero through touching cells of one of the colours (H first).
-	static List<(int, int)> Chain(Dictionary<(int, int), char> g, string colours)
-	{
-		var best = new List<(int, int)>();
-		void Walk(List<(int, int)> path, char col)
-		{
-			if (path.Count > best.Count) best = path.ToList();
-			var (r, c) = path[path.Count - 1];
-			for (int dr = -1; dr <= 1; dr++) for (int dc = -1; dc <= 1; dc++)
-				if (g.TryGetValue((r + dr, c + dc), out char k) && k == col && !path.Contains((r + dr, c + dc)))
-				{ path.Add((r + dr, c + dc)); Walk(path, col); path.RemoveAt(path.Count - 1); }
-		}
-		foreach (char col in colours) Walk(new List<(int, int)> { g.First(p => p.Value == 'H').Key }, col);
-		return best;
-	}
-
-	static string Drag(IEnumerable<(int, int)> cells) { return "drag " + string.Join(" ", cells.Select(p => p.Item1 + "," + p.Item2)); }
-
 	static string Held(string t) { return Regex.Match(t, "held text BlockManager/expectationDamage: (.*)").Groups[1].Value; }
 
 	[Fact]
@@ -62,8 +36,8 @@ public class BattleTests : System.IDisposable
 		Assert.Contains("text MonsterUnit/progressParent/textHp: " + (100 - n) + "/100", hit);
 		Assert.Contains("text InGameUI/stageText: 06", hit);
 		var board = Board(t);
-		Assert.Equal('H', board[chain[3]]);
-		Assert.DoesNotContain('.', board.Values);
+		Assert.Equal("H", board[chain[3]]);
+		Assert.DoesNotContain(".", board.Values);
 		Assert.Contains("state HeroTurn", PlayerRun.After(t, "screen", 1));
 	}
 
@@ -141,7 +115,7 @@ public class BattleTests : System.IDisposable
 		Assert.Contains("state HeroTurn", once);
 		Assert.Contains("text InGameUI/txt_shuffle: 1", once);
 		Assert.Contains("button OnShuffleClick", once);
-		var before = Board("> board\n" + PlayerRun.After(t, "board")).Values.ToList();
+		var before = Board(PlayerRun.After(t, "board")).Values.ToList();
 		var after = Board(t).Values.ToList();
 		Assert.NotEqual(before, after);
 		Assert.Equal(before.OrderBy(k => k), after.OrderBy(k => k));
@@ -154,7 +128,7 @@ public class BattleTests : System.IDisposable
 	public void J23_TouchingAFarBlockShowsTheGuidePoint()
 	{
 		var g = Board(Play(1, "board"));
-		var h = g.First(p => p.Value == 'H').Key;
+		var h = g.First(p => p.Value == "H").Key;
 		var far = g.First(p => "GPYBR".Contains(p.Value) && (System.Math.Abs(p.Key.Item1 - h.Item1) > 1 || System.Math.Abs(p.Key.Item2 - h.Item2) > 1)).Key;
 		string t = Play(1, Drag(new[] { far }), "wait 0.5", "screen", "wait 4", "screen");
 		Assert.Contains("sprite GameController/point: point", PlayerRun.After(t, "screen"));

@@ -1,78 +1,11 @@
 // Issue "End of a run": the princess ending, defeat and the result screen's buttons, the leaderboard.
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.RegularExpressions;
-using System.Threading.Tasks;
 using Xunit;
-
-// A player process driven turn by turn, so a test can read the board before it drags.
-class LivePlayer : IDisposable
-{
-	readonly Process p;
-	readonly StringBuilder log = new StringBuilder();
-	string Log { get { lock (log) return log.ToString(); } }
-
-	public LivePlayer(string data, int seed, bool ads = true)
-	{
-		var start = new ProcessStartInfo("dotnet") {
-			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
-		foreach (var a in new[] { Path.Combine(AppContext.BaseDirectory, "Player.dll"), "--data", data, "--seed", seed.ToString() }) start.ArgumentList.Add(a);
-		if (!ads) start.ArgumentList.Add("--no-ads");
-		p = Process.Start(start);
-		p.ErrorDataReceived += (s, e) => { lock (log) log.AppendLine(e.Data); };
-		p.BeginErrorReadLine();
-		Task.Delay(170000).ContinueWith(t => Dispose());
-	}
-
-	// Sends the commands and returns what they printed (`wait 0.0` marks the end).
-	public string Do(params string[] commands)
-	{
-		foreach (var c in commands.Append("wait 0.0")) p.StandardInput.WriteLine(c);
-		var text = new StringBuilder();
-		for (string l; (l = p.StandardOutput.ReadLine()) != "> wait 0.0"; text.AppendLine(l))
-			if (l == null) throw new Exception("player ended: " + Log);
-		return text.ToString();
-	}
-
-	// Plays on until `done` holds for the screen: taps tutorial and unlock pages away, leaves the shop, and in the
-	// hero's turn drags the path `pick` chooses from the board (cells [R, C]: first letter of each cell).
-	public string PlayUntil(Func<string, bool> done, Func<char[,], string, List<(int, int)>> pick)
-	{
-		for (int i = 0; i < 400; i++)
-		{
-			string s = Do("screen");
-			if (done(s)) return s;
-			var buttons = s.Split('\n').Where(l => l.StartsWith("button ")).ToList();
-			if (buttons.FirstOrDefault() == "button OnBGClick") Do("tap OnBGClick", "wait 1");
-			else if (buttons.Contains("button OnEXITClick")) Do("tap OnEXITClick", "wait 1");
-			else if (s.Contains(" state HeroTurn\n"))
-				Do("drag " + string.Join(" ", pick(Board(), s).Select(c => c.Item1 + "," + c.Item2)), "wait 2");
-			else Do("wait 1");
-		}
-		throw new Exception("the run did not get there");
-	}
-
-	char[,] Board()
-	{
-		var rows = Do("board").Split('\n').Where(l => Regex.IsMatch(l, "^C\\d")).ToList();
-		var g = new char[6, 6];
-		for (int c = 0; c < 6; c++) for (int r = 0; r < 6; r++) g[r, c] = rows[c][4 + r * 3 + 1];
-		return g;
-	}
-
-	// Standard error is read on another thread: gives it a moment to catch up.
-	public bool Logged(string text)
-	{
-		for (int i = 0; i < 50 && !Log.Contains(text); i++) System.Threading.Thread.Sleep(100);
-		return Log.Contains(text);
-	}
-
-	public void Dispose() { try { p.Kill(); } catch (InvalidOperationException) { } }
-}
+using static Game;
 
 public class EndRunTests : IDisposable
 {
@@ -90,28 +23,17 @@ public class EndRunTests : IDisposable
 
 	static int Number(string screen, string what) { return int.Parse(Value(screen, what)); }
 
-	static (int, int) Hero(char[,] g) { for (int i = 0; i < 36; i++) if (g[i / 6, i % 6] == 'H') return (i / 6, i % 6); throw new Exception("no hero"); }
-
-	static IEnumerable<(int, int)> Around((int, int) at, char[,] g)
-	{
-		for (int dr = -1; dr <= 1; dr++) for (int dc = -1; dc <= 1; dc++)
-		{
-			int r = at.Item1 + dr, c = at.Item2 + dc;
-			if ((dr != 0 || dc != 0) && r >= 0 && r < 6 && c >= 0 && c < 6) yield return (r, c);
-		}
-	}
-
 	[Fact]
 	public void J12_LastWaveWalksToThePrincessUnlocksHerThenWinResult()
 	{
-		using (var run = new LivePlayer(NewDataDir(), 3))
+		using (var run = new Game(3))
 		{
 			run.Do(start);
-			string s = run.PlayUntil(x => Result(x) || x.Contains("sprite UIUnlock3"), Strong);
+			string s = PlayUntil(run, x => Result(x) || x.Contains("sprite UIUnlock3"), Strong);
 			if (Result(s))   // fallen on the way: back once through the ad
 			{
 				run.Do("tap btnReviveClicked", "wait 2");
-				s = run.PlayUntil(x => x.Contains("sprite UIUnlock3"), Strong);
+				s = PlayUntil(run, x => x.Contains("sprite UIUnlock3"), Strong);
 			}
 			Assert.Contains("state Tutorial", s);
 			Assert.Contains("moverList0/princessAnim: princess", s);
@@ -136,10 +58,10 @@ public class EndRunTests : IDisposable
 	[Fact]
 	public void J13_DefeatResultThenReviveByAdRetryAndMainMenu()
 	{
-		using (var run = new LivePlayer(NewDataDir(), 1))
+		using (var run = new Game(1))
 		{
 			run.Do(start);
-			string s = run.PlayUntil(Result, Weak);
+			string s = PlayUntil(run, Result, Weak);
 			Assert.Contains("state Lose", s);
 			foreach (var shown in new[] { "txt_lose: txt_lose", "effect_lose: effect_lose", "newBestEffect: newBest", "recordHero: Hero_SwordMan",
 				"btn_revive/img_revive: img_revive", "btnReviveClicked" }) Assert.Contains(shown, s);
@@ -153,7 +75,7 @@ public class EndRunTests : IDisposable
 			Assert.DoesNotContain("UIResult", s);
 			Assert.True(run.Logged("[ads] show rewardedVideoZone"));
 
-			s = run.PlayUntil(Result, Weak);
+			s = PlayUntil(run, Result, Weak);
 			Assert.DoesNotContain("btnReviveClicked", s);   // once per run
 			int best = Number(s, "UIResult/bestRecord");
 
@@ -167,7 +89,7 @@ public class EndRunTests : IDisposable
 			Assert.DoesNotContain("UIResult", s);
 			Assert.NotEqual(board, run.Do("board"));
 
-			s = run.PlayUntil(Result, Weak);
+			s = PlayUntil(run, Result, Weak);
 			int record = Number(s, "UIResult/record");
 			Assert.Equal(Math.Max(best, record), Number(s, "UIResult/bestRecord"));
 			Assert.Equal(record > best, s.Contains("newBest"));
@@ -185,10 +107,10 @@ public class EndRunTests : IDisposable
 	public void J13_WithoutAdsReviveCostsFiveGemsElseOffersTheGemShop()
 	{
 		string data = NewDataDir();
-		using (var run = new LivePlayer(data, 1, false))
+		using (var run = new Game(1, data, false))
 		{
 			run.Do(start);
-			string s = run.PlayUntil(Result, Weak);
+			string s = PlayUntil(run, Result, Weak);
 			foreach (var shown in new[] { "btn_revive/img_gem: img_gem", "btn_revive/revive_gem: 5" }) Assert.Contains(shown, s);
 			Assert.DoesNotContain("img_revive", s);
 			s = run.Do("tap btnReviveClicked", "screen");
@@ -197,16 +119,16 @@ public class EndRunTests : IDisposable
 			Assert.Contains("UIIAP/txt_gem: 0", s);
 			Assert.Contains("button OnBackClick", s);
 		}
-		using (var run = new LivePlayer(data, 1))   // 10 gems for watching an ad in the gem shop
+		using (var run = new Game(1, data))   // 10 gems for watching an ad in the gem shop
 			Assert.Contains("UIIAP/txt_gem: 10", run.Do("wait 4", "tap OnCartClick", "wait 2", "tap OnBuyClick 3", "wait 2", "screen"));
-		using (var run = new LivePlayer(data, 2, false))
+		using (var run = new Game(2, data, false))
 		{
 			run.Do(start);
-			run.PlayUntil(Result, Weak);
+			PlayUntil(run, Result, Weak);
 			string s = run.Do("tap btnReviveClicked", "wait 2", "screen");
 			Assert.Contains("state HeroTurn", s);
 			Assert.Contains("HeroUnit/progressParent/textHp: 200/200", s);
-			s = run.PlayUntil(Result, Weak);
+			s = PlayUntil(run, Result, Weak);
 			int gems = Number(s, "UIResult/txt_gem");
 			s = run.Do("tap btnMainClicked", "wait 1", "tap OnBGClick", "wait 3", "tap OnCartClick", "wait 2", "screen");
 			Assert.Equal(10 - 5 + gems, Number(s, "UIIAP/txt_gem"));
@@ -216,13 +138,13 @@ public class EndRunTests : IDisposable
 	[Fact]
 	public void J13_ReviewPopupOnceAfterTheThirdPlay()
 	{
-		using (var run = new LivePlayer(NewDataDir(), 4))
+		using (var run = new Game(4))
 		{
 			var popups = new List<bool>();
 			foreach (int play in new[] { 1, 2, 3, 4 })
 			{
 				run.Do(start);
-				string s = run.PlayUntil(Result, Weak);
+				string s = PlayUntil(run, Result, Weak);
 				popups.Add(s.Contains("UIPopup/txt_title: Review"));
 				if (play == 3) run.Do("tap btn1Clicked");
 				run.Do("tap btnMainClicked", "wait 1", play == 1 ? "tap OnBGClick" : "screen", "wait 3");
@@ -235,53 +157,46 @@ public class EndRunTests : IDisposable
 	[Fact]
 	public void J19_ResultSubmitsTheScoreAndTheMenuShowsTheLeaderboard()
 	{
-		using (var run = new LivePlayer(NewDataDir(), 2))
+		using (var run = new Game(2))
 		{
 			run.Do(start);
-			string best = Value(run.PlayUntil(Result, Weak), "UIResult/bestRecord");
+			string best = Value(PlayUntil(run, Result, Weak), "UIResult/bestRecord");
 			string shown = run.Do("tap btnMainClicked", "wait 1", "tap OnBGClick", "wait 3", "tap OnGameCenterClick", "wait 1");
 			Assert.Contains("[leaderboard YOUR_LEADERBOARD_ID] " + int.Parse(best) + "\n", shown);
 			Assert.True(run.Logged("[google play] submit " + int.Parse(best) + " to YOUR_LEADERBOARD_ID"));
 		}
 	}
 
-	// The longest path from the hero through blocks of one colour out of `colours`.
-	static List<(int, int)> Longest(char[,] g, string colours)
+	// Plays on until `done` holds for the screen: taps tutorial and unlock pages away, leaves the shop, and in the
+	// hero's turn drags the path `pick` chooses from the board.
+	static string PlayUntil(Game run, Func<string, bool> done, Func<Dictionary<(int r, int c), string>, string, List<(int r, int c)>> pick)
 	{
-		var best = new List<(int, int)>();
-		void Walk(List<(int, int)> path)
+		for (int i = 0; i < 400; i++)
 		{
-			if (path.Count > best.Count) best = path.ToList();
-			if (path.Count > 8) return;
-			foreach (var n in Around(path[path.Count - 1], g))
-			{
-				char k = g[n.Item1, n.Item2];
-				if (colours.Contains(k) && (path.Count == 1 || k == g[path[1].Item1, path[1].Item2]) && !path.Contains(n))
-				{
-					path.Add(n);
-					Walk(path);
-					path.RemoveAt(path.Count - 1);
-				}
-			}
+			string s = run.Do("screen");
+			if (done(s)) return s;
+			var buttons = s.Split('\n').Where(l => l.StartsWith("button ")).ToList();
+			if (buttons.FirstOrDefault() == "button OnBGClick") run.Do("tap OnBGClick", "wait 1");
+			else if (buttons.Contains("button OnEXITClick")) run.Do("tap OnEXITClick", "wait 1");
+			else if (s.Contains(" state HeroTurn\n")) run.Do(Drag(pick(Board(run.Do("board")), s)), "wait 2");
+			else run.Do("wait 1");
 		}
-		Walk(new List<(int, int)> { Hero(g) });
-		return best;
+		throw new Exception("the run did not get there");
 	}
 
 	// To win: heal when low, else the longest red or blue path.
-	static List<(int, int)> Strong(char[,] g, string screen)
+	static List<(int r, int c)> Strong(Dictionary<(int r, int c), string> g, string screen)
 	{
-		var heal = Longest(g, "P");
-		if (int.Parse(Value(screen, "HeroUnit/progressParent/textHp").Split('/')[0]) < 120 && heal.Count > 2) return heal;
-		var hit = Longest(g, "RB");
-		return hit.Count > 1 ? hit : Longest(g, "RBGPY");
+		int hp = int.Parse(Value(screen, "HeroUnit/progressParent/textHp").Split('/')[0]);
+		var heal = Chain(g, "P");
+		return hp < 120 && heal.Count > 2 ? heal : Chain(g, "RB,RBGPY");
 	}
 
 	// To lose: one block beside the hero, coins rather than heal rather than damage.
-	static List<(int, int)> Weak(char[,] g, string screen)
+	static List<(int r, int c)> Weak(Dictionary<(int r, int c), string> g, string screen)
 	{
-		var hero = Hero(g);
-		var next = Around(hero, g).OrderBy(n => ("YPGBR" + g[n.Item1, n.Item2]).IndexOf(g[n.Item1, n.Item2])).First();
-		return new List<(int, int)> { hero, next };
+		var hero = g.First(p => p.Value == "H").Key;
+		var next = g.Keys.Where(n => n != hero && Math.Abs(n.r - hero.r) < 2 && Math.Abs(n.c - hero.c) < 2).OrderBy(n => ("YPGBR" + g[n][0]).IndexOf(g[n][0])).First();
+		return new List<(int r, int c)> { hero, next };
 	}
 }

@@ -14,13 +14,18 @@ static class PlayerRun
 		return dir;
 	}
 
-	public static string Run(string dataDir, int seed, params string[] commands)
+	public static Process Start(string dataDir, int seed, bool ads = true)
 	{
-		var start = new ProcessStartInfo("dotnet") {
-			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
+		var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
 		foreach (var a in new[] { Path.Combine(AppContext.BaseDirectory, "Player.dll"), "--data", dataDir, "--seed", seed.ToString() })
 			start.ArgumentList.Add(a);
-		using (var p = Process.Start(start))
+		if (!ads) start.ArgumentList.Add("--no-ads");
+		return Process.Start(start);
+	}
+
+	public static string Run(string dataDir, int seed, params string[] commands)
+	{
+		using (var p = Start(dataDir, seed))
 		{
 			var log = p.StandardError.ReadToEndAsync();
 			var output = p.StandardOutput.ReadToEndAsync();
