@@ -1,7 +1,6 @@
 // Issue "Battle" (shop, skills, special and doubler blocks, waves and stages, status boards): runs played through the player,
 // an interactive player process whose hero turns drag the longest chain next to the hero, read from `board`.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
