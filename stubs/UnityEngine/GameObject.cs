@@ -67,11 +67,6 @@ namespace UnityEngine
             foreach (var c in components) if (c is T r && !c.destroyed) list.Add(r);
             return list.ToArray();
         }
-        public T GetComponentInChildren<T>()
-        {
-            var all = GetComponentsInChildren<T>();
-            return all.Length > 0 ? all[0] : default(T);
-        }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
