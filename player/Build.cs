@@ -22,7 +22,7 @@ static class Build
 	{
 		for (; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			foreach (var f in t.GetFields(All))
-				if (!f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))) yield return f;
+				if (!f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))) yield return f;
 	}
 
 	static FieldInfo Field(Type t, string name)
