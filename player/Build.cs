@@ -261,6 +261,7 @@ static class Build
 		gc.heroGuide = gcGo.AddComponent<HeroPlayGuide>();
 		Fill(gc.heroGuide);
 		gc.heroGuide.point.gameObject.AddComponent<tk2dSprite>().spriteName = "point";
+		gc.heroGuide.point.gameObject.SetActive(false);   // shown only while the guide plays
 		Fill(gc);
 		Taps(gc, "OnPause");
 	}
