@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class OneSignal : MonoBehaviour
 {
-	public enum LOG_LEVEL { NONE, FATAL, ERROR, WARN, INFO, DEBUG, VERBOSE }
+	public enum LOG_LEVEL { }
 
 	public delegate void NotificationReceived();
 }

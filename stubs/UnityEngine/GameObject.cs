@@ -10,7 +10,6 @@ namespace UnityEngine
         internal bool active = true, template, dying, kept;
         readonly Transform t;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;

@@ -15,7 +15,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
         public Bounds bounds { get; set; }
         public Material material { get; set; }
     }
@@ -24,7 +23,6 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Material() { }
         public Material(Material source) { name = source.name; mainTexture = source.mainTexture; }
         public Texture mainTexture { get; set; }
     }
@@ -49,7 +47,7 @@ namespace UnityEngine
         public static int NameToLayer(string layerName) { return Array.IndexOf(builtin, layerName); }
     }
 
-    public enum SystemLanguage { Chinese, English, French, German, Japanese, Korean, Spanish, Unknown }
+    public enum SystemLanguage { English, Korean }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }

@@ -32,7 +32,6 @@ namespace UnityEngine
         public Vector3 min { get { return c - e; } }
         public Vector3 max { get { return c + e; } }
 
-        public void Encapsulate(Vector3 p) { SetMinMax(Min(min, p), Max(max, p)); }
         public void Encapsulate(Bounds b) { SetMinMax(Min(min, b.min), Max(max, b.max)); }
         void SetMinMax(Vector3 lo, Vector3 hi) { e = (hi - lo) * 0.5f; c = lo + e; }
         static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }

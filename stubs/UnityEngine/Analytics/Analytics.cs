@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Analytics
 {
-	public enum Gender { Male, Female, Unknown }
+	public enum Gender { }
 
 	public enum AnalyticsResult { Ok }
 
