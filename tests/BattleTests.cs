@@ -6,19 +6,14 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static Game;
 
-public class BattleTests : System.IDisposable
+public class BattleTests : PlayerTests
 {
-	readonly List<string> dirs = new List<string>();
-
-	public void Dispose() { foreach (var d in dirs) Directory.Delete(d, true); }
-
 	static readonly string[] start = { "wait 4", "tap OnStartClick", "wait 8", "tap OnBGClick 1", "wait 1", "tap OnBGClick 1", "wait 1", "tap OnBGClick 1", "wait 1" };
 
 	// A first run from the start (tutorials closed), then the given commands.
 	string Play(int seed, params string[] commands)
 	{
-		dirs.Add(PlayerRun.NewDataDir());
-		return PlayerRun.Run(dirs[dirs.Count - 1], seed, start.Concat(commands).ToArray());
+		return PlayerRun.Run(NewDataDir(), seed, start.Concat(commands).ToArray());
 	}
 
 	static string Held(string t) { return Regex.Match(t, "held text BlockManager/expectationDamage: (.*)").Groups[1].Value; }
@@ -106,8 +101,7 @@ public class BattleTests : System.IDisposable
 	[Fact]
 	public void J10_ShuffleUpgradeGivesTwoShufflesThatPermuteTheBoard()
 	{
-		dirs.Add(PlayerRun.NewDataDir());
-		string t = PlayerRun.Run(dirs[dirs.Count - 1], 1, new[] { "wait 4", "tap OnCartClick", "wait 1", "tap OnBuyClick 3", "wait 3", "tap OnBackClick",
+		string t = PlayerRun.Run(NewDataDir(), 1, new[] { "wait 4", "tap OnCartClick", "wait 1", "tap OnBuyClick 3", "wait 3", "tap OnBackClick",
 			"wait 1", "tap OnUpgradeClick", "wait 1", "tap OnBuyClick 6", "wait 1", "tap OnBackClick", "wait 1" }.Concat(start.Skip(1)).Concat(new[] {
 			"screen", "board", "tap OnShuffleClick", "wait 2", "screen", "board", "tap OnShuffleClick", "wait 2", "screen" }).ToArray());
 		Assert.Contains("text InGameUI/txt_shuffle: 2", PlayerRun.After(t, "screen"));

@@ -7,14 +7,8 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static Game;
 
-public class EndRunTests : IDisposable
+public class EndRunTests : PlayerTests
 {
-	readonly List<string> dirs = new List<string>();
-
-	string NewDataDir() { dirs.Add(PlayerRun.NewDataDir()); return dirs[dirs.Count - 1]; }
-
-	public void Dispose() { foreach (var d in dirs) Directory.Delete(d, true); }
-
 	static readonly string[] start = { "wait 3", "tap OnStartClick", "wait 6" };
 
 	static bool Result(string s) { return s.Contains("button btnRetryClicked"); }

@@ -7,14 +7,8 @@ using System.Reflection;
 using System.Runtime.Loader;
 using Xunit;
 
-public class MenuTests : IDisposable
+public class MenuTests : PlayerTests
 {
-	readonly List<string> dirs = new List<string>();
-
-	string NewDataDir() { dirs.Add(PlayerRun.NewDataDir()); return dirs[dirs.Count - 1]; }
-
-	public void Dispose() { foreach (var d in dirs) Directory.Delete(d, true); }
-
 	static int Count(string text, string line) { return PlayerRun.Lines(text).Count(l => l == line); }
 
 	// ---- the player run inside this test, where the store can answer "paid"

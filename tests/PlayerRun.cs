@@ -46,3 +46,13 @@ static class PlayerRun
 
 	public static List<string> Lines(string text) { return text.Split('\n', StringSplitOptions.RemoveEmptyEntries).ToList(); }
 }
+
+// A test class whose runs each get a data directory of their own, deleted when its tests are done.
+public class PlayerTests : IDisposable
+{
+	readonly List<string> dirs = new List<string>();
+
+	protected string NewDataDir() { dirs.Add(PlayerRun.NewDataDir()); return dirs[dirs.Count - 1]; }
+
+	public void Dispose() { foreach (var d in dirs) Directory.Delete(d, true); }
+}

@@ -3,14 +3,8 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-public class StartTests : System.IDisposable
+public class StartTests : PlayerTests
 {
-	readonly System.Collections.Generic.List<string> dirs = new System.Collections.Generic.List<string>();
-
-	string NewDataDir() { dirs.Add(PlayerRun.NewDataDir()); return dirs[dirs.Count - 1]; }
-
-	public void Dispose() { foreach (var d in dirs) Directory.Delete(d, true); }
-
 	static readonly string[] startRun = { "wait 4", "tap OnStartClick", "wait 8", "screen", "board" };
 
 	[Fact]
