@@ -22,7 +22,6 @@ static class Program
 		string home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
 		Host.PersistentDataPath = data ?? System.IO.Path.Combine(home != "" ? home : Directory.GetCurrentDirectory(), ".puzzlerpg");
 		Directory.CreateDirectory(Host.PersistentDataPath);
-		Host.ResourcesPath = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
 		Host.SetScreen(1024, 2048);   // one pixel a world unit, exactly: a finger on a cell hits its block's centre
 		Host.SceneNames = new[] { "Start", "Test" };
 		Host.SceneBuilder = Build.Scene;
