@@ -147,10 +147,7 @@ static class Program
 		var button = all[n - 1];
 		var toggle = button.GetComponent<tk2dUIToggleButton>();
 		if (toggle) toggle.IsOn = !toggle.IsOn;
-		MethodInfo m = null;
-		for (var t = button.target.GetType(); m == null; t = t.BaseType)
-			m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-		try { m.Invoke(button.target, null); }
+		try { new EventDelegate(button.target, name).Execute(); }
 		catch (TargetInvocationException e) { Debug.LogError(e.InnerException.ToString()); }
 		Frames(1);
 	}
