@@ -14,9 +14,7 @@ namespace UnityEngine
         {
             get
             {
-                foreach (var go in Engine.objects)
-                    if (!go.destroyed && go.activeInHierarchy)
-                        foreach (var c in go.components) if (c is Camera cam && cam.enabled) return cam;
+                foreach (var c in Engine.ActiveComponents()) if (c is Camera cam && cam.enabled) return cam;
                 return null;
             }
         }

@@ -33,6 +33,14 @@ namespace UnityEngine
             return methods[(type, name)] = m;
         }
 
+        // The components of the active scene objects, in creation order (a destroyed object has left the list).
+        internal static IEnumerable<Component> ActiveComponents()
+        {
+            foreach (var go in objects)
+                if (go.activeInHierarchy)
+                    foreach (var c in go.components) yield return c;
+        }
+
         static readonly string[] frameMessages = { "Start", "FixedUpdate", "Update", "LateUpdate" };
 
         // Frame messages through a per-behaviour table (the by-name lookup is too slow for every frame).

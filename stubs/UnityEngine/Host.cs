@@ -37,7 +37,7 @@ namespace UnityEngine
                 if (!mb.destroyed && mb.go.activeInHierarchy) Engine.Send(mb, "OnApplicationPause", paused);
         }
 
-        public static IEnumerable<GameObject> SceneObjects() { return Engine.objects.FindAll(go => !go.destroyed); }
+        public static IEnumerable<GameObject> SceneObjects() { return Engine.objects.ToArray(); }
 
         public static GameObject NewPrefab(string name)
         {

@@ -31,10 +31,7 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            foreach (var go in Engine.objects)
-                if (!go.destroyed && go.activeInHierarchy)
-                    foreach (var c in go.components)
-                        if (type.IsInstanceOfType(c)) return c;
+            foreach (var c in Engine.ActiveComponents()) if (type.IsInstanceOfType(c)) return c;
             return null;
         }
 

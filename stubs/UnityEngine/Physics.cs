@@ -43,18 +43,14 @@ namespace UnityEngine
         static RaycastHit[] Cast(Ray ray, float maxDistance, int layerMask)
         {
             var hits = new List<RaycastHit>();
-            foreach (var go in Engine.objects)
+            foreach (var c in Engine.ActiveComponents())
             {
-                if (go.destroyed || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
-                foreach (var c in go.components)
-                {
-                    if (!(c is BoxCollider box) || !box.enabled) continue;
-                    var s = go.transform.lossyScale;
-                    var center = go.transform.position + Vector3.Scale(box.center, s);
-                    var half = Vector3.Scale(box.size, s) * 0.5f;
-                    float t = Slab(ray, center, half, maxDistance);
-                    if (t >= 0) hits.Add(new RaycastHit { collider = box, distance = t, point = ray.origin + ray.direction * t });
-                }
+                if (!(c is BoxCollider box) || !box.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                var s = c.transform.lossyScale;
+                var center = c.transform.position + Vector3.Scale(box.center, s);
+                var half = Vector3.Scale(box.size, s) * 0.5f;
+                float t = Slab(ray, center, half, maxDistance);
+                if (t >= 0) hits.Add(new RaycastHit { collider = box, distance = t, point = ray.origin + ray.direction * t });
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
             return hits.ToArray();
