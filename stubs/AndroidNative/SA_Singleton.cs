@@ -42,7 +42,7 @@ public static class PreviewScreenUtil
 		Bounds b = renderers[0].bounds;
 		foreach (Renderer r in renderers) b.Encapsulate(r.bounds);
 		Vector3 min = Camera.main.WorldToScreenPoint(b.min);
-		Vector3 max = Camera.main.WorldToScreenPoint(b.center + b.extents);
+		Vector3 max = Camera.main.WorldToScreenPoint(b.max);
 		return new Rect(min.x, min.y, max.x - min.x, max.y - min.y);
 	}
 }
