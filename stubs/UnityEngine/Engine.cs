@@ -150,8 +150,6 @@ namespace UnityEngine
         internal static void LoadScene(int index)
         {
             foreach (var go in objects.ToArray()) if (go.transform.parentT == null && !go.kept) DestroyNow(go);
-            coroutines.RemoveAll(c => !c.owner.go.kept);
-            invokes.RemoveAll(i => !i.owner.go.kept);
             destroyQueue.Clear();
             loadedLevel = index;
             pending = new List<GameObject>();
