@@ -187,7 +187,7 @@ static class Build
 	public static void Scene(int index)
 	{
 		Objects(index);
-		foreach (var go in Host.SceneObjects().ToList()) if (go.transform.parent == null) Finish(go);
+		foreach (var go in Host.SceneObjects()) if (go.transform.parent == null) Finish(go);
 	}
 
 	static void Objects(int index)
