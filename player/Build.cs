@@ -289,7 +289,6 @@ static class Build
 		{
 			var e = Add<BattleEffecter>(root);
 			Set(e, "tk2dAnim", Anim(root, "effect"));
-			Set(e, "tweenerList", new UITweener[0]);
 			var particle = Make<ParticleSystem>(e, "particle");
 			particle.duration = 0.5f;
 			Set(e, "particle", particle);
