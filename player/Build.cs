@@ -187,7 +187,7 @@ static class Build
 	public static void Scene(int index)
 	{
 		Objects(index);
-		foreach (var go in Host.SceneObjects().ToList()) if (go.transform.parent == null) Finish(go);
+		foreach (var go in Host.SceneObjects()) if (go.transform.parent == null) Finish(go);
 	}
 
 	static void Objects(int index)
@@ -289,7 +289,6 @@ static class Build
 		{
 			var e = Add<BattleEffecter>(root);
 			Set(e, "tk2dAnim", Anim(root, "effect"));
-			Set(e, "tweenerList", new UITweener[0]);
 			var particle = Make<ParticleSystem>(e, "particle");
 			particle.duration = 0.5f;
 			Set(e, "particle", particle);

@@ -22,7 +22,6 @@ static class Program
 		string home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
 		Host.PersistentDataPath = data ?? System.IO.Path.Combine(home != "" ? home : Directory.GetCurrentDirectory(), ".puzzlerpg");
 		Directory.CreateDirectory(Host.PersistentDataPath);
-		Host.ResourcesPath = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
 		Host.SetScreen(1024, 2048);   // one pixel a world unit, exactly: a finger on a cell hits its block's centre
 		Host.SceneNames = new[] { "Start", "Test" };
 		Host.SceneBuilder = Build.Scene;
@@ -148,10 +147,7 @@ static class Program
 		var button = all[n - 1];
 		var toggle = button.GetComponent<tk2dUIToggleButton>();
 		if (toggle) toggle.IsOn = !toggle.IsOn;
-		MethodInfo m = null;
-		for (var t = button.target.GetType(); m == null; t = t.BaseType)
-			m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-		try { m.Invoke(button.target, null); }
+		try { new EventDelegate(button.target, name).Execute(); }
 		catch (TargetInvocationException e) { Debug.LogError(e.InnerException.ToString()); }
 		Frames(1);
 	}
