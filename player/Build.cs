@@ -317,7 +317,9 @@ static class Build
 				{
 					var board = Make<UIStatusBoard>(status, b);
 					Set(status, b, board);
-					Tap(board.gameObject, board, "ItemClicked");
+					var itemSprite = Get<tk2dSprite>(board, "item");
+					itemSprite.transform.parent = Get<GameObject>(board, "itemSlot").transform;
+					Tap(itemSprite.gameObject, board, "ItemClicked");
 					boards.Add(Tween<TweenPosition>(board.gameObject, 0.5f, false, status, "OnFinishAnimate"));
 				}
 				Set(status, "statusBoardList", boards);

@@ -65,12 +65,18 @@ public class ShopStageTests
 	public void J22_StatusBoardsAndItemDescription()
 	{
 		using var g = Start(5);
+		string t = Show(g, "tap OnBGClick", "wait 1", "tap ItemClicked", "wait 1");
+		Assert.Contains("text UIStatus/heroBoard/unitName: Swordsman", t);
+		Assert.Contains("error: no button ItemClicked\n", t);   // no item: the hero's board shows none to tap
+		Assert.DoesNotContain("UIDescriptionPopup", t);
+		Show(g, "tap OnBGClick", "wait 1");
 		Play(g, s => s.Contains("state Shop"));
-		string t = Show(g, "tap OnBGClick 1", "tap OnBuyClick", "tap OnEXITClick", "wait 7", "tap OnBGClick", "wait 1");
+		t = Show(g, "tap OnBGClick 1", "tap OnBuyClick", "tap OnEXITClick", "wait 7", "tap OnBGClick", "wait 1");
 		Assert.Contains("text UIStatus/heroBoard/unitName: Swordsman", t);
 		Assert.Contains("text UIStatus/enemyBoard/unitName: Goblin", t);
 		Assert.Contains("text UIStatus/enemyBoard/txtHp: 130/130", t);
-		Assert.Contains("sprite UIStatus/heroBoard/item: Item_RedUp", t);
+		Assert.Contains("sprite UIStatus/heroBoard/itemSlot/item: Item_RedUp", t);
+		Assert.Single(Regex.Matches(t, "button ItemClicked\n"));   // the monster's board has none
 		t = Show(g, "tap ItemClicked", "wait 1");
 		Assert.Contains("text UIDescriptionPopup/txt_msg: Red block damage +5", t);
 		t = Show(g, "tap btn1Clicked", "wait 1");
