@@ -234,7 +234,7 @@ public class UIResultManager : MonoBehaviour
         else {
             UnityAnalysticManager.Shared.CustomEvent("Lose", new Dictionary<string, object> {
                 { "Rough Score", string.Format("Score : {0}", ScoreManager.Shared.RoughScore) },
-                { "Stage", GameController.Shared.stageManager.CurrentWave.Stage },
+                { "Stage", GameController.Shared.stageManager.CurrentStage.id },
                 { "Enemy", string.Format("{0}_LV{1}", BattleManager.Shared.enemy.Data.id, (BattleManager.Shared.enemy.upperSideUnit as MonsterUnit).Level) },
                 {"Revive", !((BattleManager.Shared.hero.upperSideUnit as HeroUnit).canRevive)}
             });

@@ -149,6 +149,27 @@ public class EndRunTests : PlayerTests
 	}
 
 	[Fact]
+	public void J13_FallenToAMimicThatOpensStage2MainAndRetryGoOn()
+	{
+		foreach (string button in new[] { "btnMainClicked", "btnRetryClicked" })
+			using (var run = new Game(11))
+			{
+				run.Do(start);
+				PlayUntil(run, Result, Strong);   // earns the gems for the mimic upgrade
+				run.Do("tap btnMainClicked", "wait 1", "tap OnBGClick", "wait 3", "tap OnUpgradeClick", "wait 2", "tap OnBuyClick 5", "wait 1",
+					"tap OnBackClick", "wait 2", "tap OnStartClick", "wait 6");
+				string s = PlayUntil(run, x => Result(x) || x.Contains("Mon_Mimic"), Strong);
+				Assert.Contains("scroll BG/BG_2", s);   // seed 11: the mimic opens stage 2 (no wave set yet)
+				s = PlayUntil(run, x => Result(x) || !x.Contains("Mon_Mimic"), Weak);
+				Assert.Contains("state Lose", s);
+
+				s = run.Do("tap " + button, "wait 5", "screen");
+				Assert.DoesNotContain("UIResult", s);
+				Assert.Contains(button == "btnMainClicked" ? "state Ready" : "MonsterUnit/unitSprite: Mon_Slime", s);   // the menu, or stage 1 again
+			}
+	}
+
+	[Fact]
 	public void J19_ResultSubmitsTheScoreAndTheMenuShowsTheLeaderboard()
 	{
 		using (var run = new Game(2))
