@@ -81,15 +81,15 @@ public class BGManager : MonoBehaviour {
     {       
         totalMove += move_delta;
 
-        // True while the running total exceeds kWAVE_INTERVAL. Otherwise this step moves by the
-        // total minus the interval, the total resets, and false reports the wave done.
+        // True while the running total exceeds kWAVE_INTERVAL. Otherwise this step moves by what
+        // was left to the interval, the total resets, and false reports the wave done.
         if (totalMove > GlobalConstants.kWAVE_INTERVAL)
         {
             moverContainer.Move(move_delta);
             return true;
         }
 
-        move_delta = totalMove - GlobalConstants.kWAVE_INTERVAL;
+        move_delta -= totalMove - GlobalConstants.kWAVE_INTERVAL;
         moverContainer.Move(move_delta);
 
         Reset();

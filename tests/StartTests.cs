@@ -29,6 +29,7 @@ public class StartTests : PlayerTests
 		Assert.Contains("text HeroUnit/progressParent/textHp: 200/200", game);
 		Assert.Matches("text MonsterUnit/progressParent/textHp: (\\d+)/\\1", game);
 		Assert.Contains("sprite UITutorial1: UITutorial1", game);
+		Assert.Contains("scroll BG/BG_1: -900\n", game);   // the walk to the first wave scrolls one whole wave interval
 
 		var rows = PlayerRun.Lines(PlayerRun.After(t, "board")).Where(l => l.StartsWith("C")).ToList();
 		Assert.Equal(6, rows.Count);
