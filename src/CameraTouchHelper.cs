@@ -183,7 +183,7 @@ public class CameraTouchHelper : MonoBehaviour
 				this.mouseFinger.touch.phase = TouchPhase.Ended;
 
 				bool _curr_is_tap = (this.mouseFinger.touchElapsedSec < kTAP_SEC_THRESHOLD
-				                     || this.mouseFinger.totalDraggedLength < kTAP_MOVE_THRESHOLD);
+				                     && this.mouseFinger.totalDraggedLength < kTAP_MOVE_THRESHOLD);
 
 				if(CameraTouchHelper.OnTouchEnded != null) {
 					CameraTouchHelper.OnTouchEnded(this.mouseFinger, _curr_is_tap);
@@ -239,7 +239,7 @@ public class CameraTouchHelper : MonoBehaviour
 			case TouchPhase.Ended:
 			case TouchPhase.Canceled:
 				if(_finger != null) {
-					bool _curr_is_tap = (_finger.touchElapsedSec < kTAP_SEC_THRESHOLD || _finger.totalDraggedLength < kTAP_MOVE_THRESHOLD);
+					bool _curr_is_tap = (_finger.touchElapsedSec < kTAP_SEC_THRESHOLD && _finger.totalDraggedLength < kTAP_MOVE_THRESHOLD);
 					if(CameraTouchHelper.OnTouchEnded != null)
 						CameraTouchHelper.OnTouchEnded(_finger, _curr_is_tap);
 					
