@@ -113,7 +113,7 @@ public static class Extension {
     return true;
   }
   public static Circle2D ToCircle2d(this Rect self) {
-    return new Circle2D(self.center, self.width);
+    return new Circle2D(self.center, self.width / 2);
   }
   public static Vector2 LT(this Rect self) {
     return new Vector2(self.x, self.yMax);

@@ -532,8 +532,8 @@ public class Circle2D
 	{
 		get
 		{
-			float r = radius / 2;
-			return new Rect(center.x - r, center.y - r, radius, radius);
+			float r = radius;
+			return new Rect(center.x - r, center.y - r, 2 * r, 2 * r);
 		}
 	}
 
@@ -548,6 +548,8 @@ public class Circle2D
 		if (Contain(r.LB()))
 			return true;
 		if (Contain(r.RB()))
+			return true;
+		if (Contain(new Vector2(Mathf.Clamp(center.x, r.xMin, r.xMax), Mathf.Clamp(center.y, r.yMin, r.yMax))))
 			return true;
 
 		return false;
