@@ -40,6 +40,6 @@ public class DataUtil
 		byte[] plainText = trans.TransformFinalBlock(cipherText, 0, cipherText.Length);
 		trans.Dispose();
 		
-		return Encoding.UTF8.GetString(plainText);
+		return Encoding.UTF8.GetString(plainText).TrimEnd('\0');
 	}
 }

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
 using System;
+using System.Globalization;
 
 public class GameData
 {
@@ -111,8 +112,8 @@ public class GameData
 			string[] arr_Data = arr[i].Split(',');
 			HeroData data = new HeroData
                 (   arr_Data[ 0],   arr_Data[ 1], arr_Data[ 2],    arr_Data[ 3],
-                    float.Parse(arr_Data[ 4]), float.Parse(arr_Data[ 5]), float.Parse(arr_Data[ 6]),     float.Parse(arr_Data[ 7]),
-                    float.Parse(arr_Data[ 8]), float.Parse(arr_Data[ 9]), float.Parse(arr_Data[10])
+                    float.Parse(arr_Data[ 4], CultureInfo.InvariantCulture), float.Parse(arr_Data[ 5], CultureInfo.InvariantCulture), float.Parse(arr_Data[ 6], CultureInfo.InvariantCulture),     float.Parse(arr_Data[ 7], CultureInfo.InvariantCulture),
+                    float.Parse(arr_Data[ 8], CultureInfo.InvariantCulture), float.Parse(arr_Data[ 9], CultureInfo.InvariantCulture), float.Parse(arr_Data[10], CultureInfo.InvariantCulture)
 			);
 
 			dataDic[type].Add(arr_Data[ 0], data);
@@ -129,7 +130,7 @@ public class GameData
 			StageData data = new StageData
                 (   arr_Data[ 0],
                     int.Parse(arr_Data[ 1]), arr_Data[ 2],     arr_Data[ 3],
-                    float.Parse(arr_Data[ 4]), float.Parse(arr_Data[ 5]), float.Parse(arr_Data[ 6])
+                    float.Parse(arr_Data[ 4], CultureInfo.InvariantCulture), float.Parse(arr_Data[ 5], CultureInfo.InvariantCulture), float.Parse(arr_Data[ 6], CultureInfo.InvariantCulture)
 			);
 
 			stageList.Add(data.Priority, data);
@@ -199,8 +200,8 @@ public class GameData
 			string[] arr_Data = arr[i].Split(',');
 			SpecialBlockData data = new SpecialBlockData(
                                                             arr_Data[0], arr_Data[1],arr_Data[2],
-                                                            float.Parse(arr_Data[3]),
-                                                            float.Parse(arr_Data[4]),
+                                                            float.Parse(arr_Data[3], CultureInfo.InvariantCulture),
+                                                            float.Parse(arr_Data[4], CultureInfo.InvariantCulture),
                                                             arr_Data[5]
                                                         );
 			

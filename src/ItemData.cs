@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class ItemData : iData {
 	private string name;
@@ -70,8 +71,8 @@ public class ItemData : iData {
 			this.rarityType = ITEM_RARITY.Normal;
 		}
 		
-		this.ratio = float.Parse(dataSplit[7]);
-		this.amount = float.Parse(dataSplit[8]);
+		this.ratio = float.Parse(dataSplit[7], CultureInfo.InvariantCulture);
+		this.amount = float.Parse(dataSplit[8], CultureInfo.InvariantCulture);
 		this.cost = int.Parse(dataSplit[9]);
 		
 	}

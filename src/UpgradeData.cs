@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class UpgradeData : iData {
     private string spriteName;
@@ -17,7 +18,7 @@ public class UpgradeData : iData {
         string[] values = dataSplit[4].Split('|');
         valueList.Clear();
         foreach (string v in values) {
-            valueList.Add(float.Parse(v));
+            valueList.Add(float.Parse(v, CultureInfo.InvariantCulture));
         }
         cost = int.Parse(dataSplit[5]);
 
