@@ -104,6 +104,8 @@ public class HeroPlayGuide : MonoBehaviour
         startGuide = true;
         longestBlockList.Clear();
         checkCount = 0;
+        typeToBlockList.Clear();
+        longestLength = 0;
         list = blockManager.BlockList;
         for (int i = 0; i< GlobalConstants.kROW; i++)
         {

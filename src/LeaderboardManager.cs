@@ -59,6 +59,7 @@ public class LeaderboardManager
 	
 	void ActionConnectionResultReceived(GooglePlayConnectionResult obj)
 	{
+		GooglePlayConnection.ActionConnectionResultReceived -= ActionConnectionResultReceived;
 		Debug.Log(" Connect : " + obj.IsSuccess);
 	}
 

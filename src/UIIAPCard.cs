@@ -32,9 +32,10 @@ public class UIIAPCard : MonoBehaviour
 		}
 		txt_IAPName.RenderText();
 		iAPDesc = TextData.GetCurrentLocaleText(iAPDate.Desc);
-		if (name.Contains("{0}"))
+		if (iAPDesc.Contains("{0}"))
 		{
-			txt_IAPExplain.SetText(string.Format(iAPDesc, iAPDate.Value));
+			iAPDesc = string.Format(iAPDesc, iAPDate.Value);
+			txt_IAPExplain.SetText(iAPDesc);
 		}
 		else
 		{

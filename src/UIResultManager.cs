@@ -139,8 +139,6 @@ public class UIResultManager : MonoBehaviour
     }
 
     public void btnMainClicked() {
-        GoAnalytics();
-
         if(UserData.Shared.IsView(VIEW_TUTORIAL.Upgrade) == false) {
             var tutorial8 = UIResourceManager.Shared.CreateUITutorial8();
             UserData.Shared.ViewTutorial(VIEW_TUTORIAL.Upgrade);
@@ -148,6 +146,8 @@ public class UIResultManager : MonoBehaviour
 
             tutorial8.tutorial8Delegate += btnMainClicked;
         } else {
+            GoAnalytics();
+
             var black = UIResourceManager.Shared.CreateUIBlackInOut();
             black.OnFinishAction += GotoMain;
         }

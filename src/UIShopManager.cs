@@ -249,6 +249,11 @@ public class UIShopManager : MonoBehaviour
 
     public void OnBuyClick()
     {
+        if (saleItemList[selectedIndex] == null)
+        {
+            return;
+        }
+
         if (unit.BuyItem(saleItemList[selectedIndex].Item))
         {
             if(!UserData.Shared.IsView(VIEW_TUTORIAL.How_To_Use_Skill) && saleItemList[selectedIndex].Item.ItemType == ITEM_TYPE.SKILL_BLOCK)
