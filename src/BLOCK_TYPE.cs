@@ -1,12 +1,5 @@
 using UnityEngine;
 
-public enum BLOCK_STATE {
-    ContainPreselect,
-    Animate,
-    Ready,
-    Processed
-}
-
 public enum BLOCK_TYPE
 {
     /// <summary>

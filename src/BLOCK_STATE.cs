@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum BLOCK_STATE {
+    ContainPreselect,
+    Animate,
+    Ready,
+    Processed
+}
