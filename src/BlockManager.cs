@@ -905,7 +905,7 @@ public class BlockManager : MonoBehaviour
                         (blockList[i, j] as HeroBlock).upperSideUnit.Dispose();
 
                         ResourceManager.Shared.DestroyObj((blockList[i, j] as HeroBlock).upperSideUnit.gameObject);
-                        (blockList[i, j] as HeroBlock).Dispose();
+                        blockList[i, j].Dispose();
                     }
                     else
                     {

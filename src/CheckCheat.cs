@@ -12,8 +12,8 @@ public class CheckCheat : MonoBehaviour {
 	public void WhatTheFuck () {
 		UIPopupManager popupManager = UIResourceManager.Shared.CreateUIPopupManager();
 		popupManager.CreateUIPopup("TEXT_CHEAT_WARNING", "TEXT_CHEAT_WARNING_DESC", POPUP_TYPE.OK);
-		popupManager.btn1OnClick = (VoidDelegate) (() => {
+		popupManager.btn1OnClick = () => {
 			Application.Quit();
-		});
+		};
 	}
 }

@@ -9,7 +9,7 @@ public class CurrentHeroBlockAnim : MonoBehaviour
 	{
 		if (animator == null)
 		{
-			animator = this.GetComponent<tk2dSpriteAnimator>() as tk2dSpriteAnimator;
+			animator = this.GetComponent<tk2dSpriteAnimator>();
 		}
 
 		this.gameObject.SetActive(true);

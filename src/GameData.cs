@@ -92,7 +92,7 @@ public class GameData
         List<T> d = new List<T>();
         foreach(iData data in dic.Values)
         {
-            d.Add((T)Convert.ChangeType(data, typeof(T)));
+            d.Add((T)data);
         }
         return d;
 	}

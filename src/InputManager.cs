@@ -55,9 +55,9 @@ public class InputManager : MonoBehaviour {
 		if(Input.GetKeyDown(KeyCode.Escape) && popup == null){
 			popup = UIResourceManager.Shared.CreateUIPopupManager();
 			popup.CreateUIPopup("TEXT_MSG_WARNING", "TEXT_MSG_ANDROID_QUIT", POPUP_TYPE.YESORNO);
-			popup.btn1OnClick = (VoidDelegate) (() => {
+			popup.btn1OnClick = () => {
 				Application.Quit();
-			});
+			};
 		}
 
 

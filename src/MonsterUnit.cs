@@ -46,7 +46,7 @@ public class MonsterUnit : BaseUnit
 
 	public void HandleOnChangeCoin()
 	{
-		coinProgress.Value = (float)coin / (float)coinBoost;
+		coinProgress.Value = (float)coin / coinBoost;
 
         if (coinProgress.Value >= 1f)
         {

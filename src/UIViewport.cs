@@ -37,7 +37,7 @@ public class UIViewport : MonoBehaviour
 				Rect rect;
 				// Screen y grows upward, so bottomRight supplies the rect's y. On 1000x500, p0
 				// (100,400) and p1 (300,100) give rect (0.1, 0.2, 0.2, 0.6).
-				rect = new Rect(p0.x / (float)Screen.width, p1.y / (float)Screen.height, (p1.x - p0.x) / (float)Screen.width, (p0.y - p1.y) / (float)Screen.height);
+				rect = new Rect(p0.x / Screen.width, p1.y / Screen.height, (p1.x - p0.x) / Screen.width, (p0.y - p1.y) / Screen.height);
 				// Scaling by rect height keeps the scale fullSize gives at full screen height.
 				float size = fullSize * rect.height;
 

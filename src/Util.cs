@@ -79,7 +79,7 @@ public class Util
 
 	public static float Frame2Sec(int frame, int fps = 24)
 	{
-		return (float)frame / (float)fps;
+		return (float)frame / fps;
 	}
 	
 	// clamp radian ( 360도 이상의 각도는 360도 이하로 clamp하여 준다)
@@ -251,8 +251,8 @@ public class Util
 	public static Vector3 CSplineInterp(Vector3[] pts, float t)
 	{
 		int numSections = pts.Length - 3;
-		int currPt = Mathf.Min(Mathf.FloorToInt(t * (float)numSections), numSections - 1);
-		float u = t * (float)numSections - (float)currPt;
+		int currPt = Mathf.Min(Mathf.FloorToInt(t * numSections), numSections - 1);
+		float u = t * numSections - currPt;
 		
 		Vector3 a = pts[currPt];
 		Vector3 b = pts[currPt + 1];
@@ -270,8 +270,8 @@ public class Util
 	public static Vector2 CSplineInterp(Vector2[] pts, float t)
 	{
 		int numSections = pts.Length - 3;
-		int currPt = Mathf.Min(Mathf.FloorToInt(t * (float)numSections), numSections - 1);
-		float u = t * (float)numSections - (float)currPt;
+		int currPt = Mathf.Min(Mathf.FloorToInt(t * numSections), numSections - 1);
+		float u = t * numSections - currPt;
 		
 		Vector2 a = pts[currPt];
 		Vector2 b = pts[currPt + 1];
