@@ -365,18 +365,15 @@ public class BaseUnit : MonoBehaviour {
     }
 
     public virtual float GetDamage(BLOCK_TYPE type, int block_count) {
-        float value = GetBlockRatio(type) * block_count;
-        return value;
+        return GetBlockRatio(type) * block_count;
     }
 
     public virtual float GetHeal(BLOCK_TYPE type, int block_count) {
-        float value = GetBlockRatio(type) * block_count;
-        return value;
+        return GetBlockRatio(type) * block_count;
     }
 
     public virtual float GetCoin(BLOCK_TYPE type, int block_count) {
-        float value = GetBlockRatio(type) * block_count;
-        return value;
+        return GetBlockRatio(type) * block_count;
     }
 
     public virtual void ChangeHP(float val) {
@@ -400,7 +397,6 @@ public class BaseUnit : MonoBehaviour {
     IEnumerator Co_Dead(Color effect_color, Vector3 origin_position, Quaternion origin_rotation,
         float shake_decay, float shake_intensity
     ) {
-        Color origin_color = unitSprite.color;
         float color_lerp = shake_intensity;
         while(shake_intensity  > 0) {
             unitSprite.color = Color.Lerp(effect_color, Color.white, shake_intensity/color_lerp);

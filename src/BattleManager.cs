@@ -103,7 +103,6 @@ public class BattleManager {
 	}
 
 	public string Expectation(List<Block> list, CatlikeCoding.TextBox.TextBox text) {
-		string result = string.Empty;
 		float hp = 0;
 		string type = string.Empty;
 		string bonus = string.Empty;
@@ -150,8 +149,7 @@ public class BattleManager {
         	hp = Mathf.CeilToInt(hp);
         }
 
-		result = string.Format("<outline>{0}\n<Damage>{1}{2}</>{3}</>", type, hp, bonus, defeat);
-		return result;
+		return string.Format("<outline>{0}\n<Damage>{1}{2}</>{3}</>", type, hp, bonus, defeat);
 	}
 
 	public void ProcessBlock(HeroBlock attacker, HeroBlock target, Block block, int count) {

@@ -368,9 +368,7 @@ public class Block : MonoBehaviour
 
 	public Vector3 GetArrayPosition()
 	{
-		Vector3 result = new Vector3(GlobalConstants.kBLOCK_INTERVAL * row, -GlobalConstants.kBLOCK_INTERVAL * column);
-
-		return result;
+		return new Vector3(GlobalConstants.kBLOCK_INTERVAL * row, -GlobalConstants.kBLOCK_INTERVAL * column);
 	}
 
 	public virtual void Init()
@@ -548,9 +546,7 @@ public class Block : MonoBehaviour
 		int rowDiff	= Mathf.Abs(block.row - this.row);
 		int colDiff = Mathf.Abs(block.column - this.column);
 
-		bool result = (rowDiff < 2 && colDiff < 2);
-
-		return result;
+		return (rowDiff < 2 && colDiff < 2);
 	}
 
 	protected virtual void Update()

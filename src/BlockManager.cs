@@ -685,9 +685,6 @@ public class BlockManager : MonoBehaviour
 
             this.is_move_hero = is_move_hero;
 
-            int row = selectedBlockList[selectedBlockList.Count-1].Row;
-            int col = selectedBlockList[selectedBlockList.Count-1].Column;
-
             GameController.Shared.State = GAME_STATE.BlockProcess;
 
             return true;
@@ -772,7 +769,7 @@ public class BlockManager : MonoBehaviour
 
                     doubler.Position = doubler.GetArrayPosition();
 
-                    BattleEffecter effect = BattleEffecter.New("Effect_DoublerInit", doubler.transform, new Vector3(0, 0, -10));
+                    BattleEffecter.New("Effect_DoublerInit", doubler.transform, new Vector3(0, 0, -10));
 
                     // 적 턴으로 넘어간 상태일 때, 플레이어에 점수로 집계.
                     if (GameController.Shared.Side == Side_State.EnemyTurn)
@@ -1052,10 +1049,7 @@ public class BlockManager : MonoBehaviour
             {
                 for (int j = count - 1; j >= 0; j--)
                 {
-                    int row = i;
-                    int column = j;
-                    Block block = CreateBlock(row, column);
-                    blockList[row, column] = block;
+                    blockList[i, j] = CreateBlock(i, j);
                 }
             }
         }
@@ -1134,8 +1128,7 @@ public class BlockArray : IEnumerable, IEnumerable<Block>
         {
             for (int j = 0; j < GlobalConstants.kCOLUMN; j++)
             {
-                Block v = blocks[i, j];
-                yield return v;
+                yield return blocks[i, j];
             }
         }
     }

@@ -22,27 +22,19 @@ public class FileManager {
 	}
 	
 	public static BinaryWriter GetBinaryWriter(string path){
-		BinaryWriter binaryWriter = null;
-		binaryWriter = new BinaryWriter(File.Open(path,FileMode.Create),System.Text.Encoding.UTF8);
-		return binaryWriter;
+		return new BinaryWriter(File.Open(path,FileMode.Create),System.Text.Encoding.UTF8);
 	}
 
 	public static BinaryReader GetBinaryReader(string path){
-		BinaryReader binaryReader = null;
-		binaryReader = new BinaryReader(File.Open(path,FileMode.Open));
-		return binaryReader;
+		return new BinaryReader(File.Open(path,FileMode.Open));
 	}
 
 	public static TextWriter GetStreamWriter(string path){
-		TextWriter textWriter = null;
-		textWriter = new StreamWriter(File.Open(path,FileMode.Create),System.Text.Encoding.UTF8); //FileMode.Create : 파일이 없을경우 파일 생성
-		return textWriter;
+		return new StreamWriter(File.Open(path,FileMode.Create),System.Text.Encoding.UTF8); //FileMode.Create : 파일이 없을경우 파일 생성
 	}
 
 	public static TextReader GetStreamReader(string path){
-		TextReader textReader = null;
-		textReader = new StreamReader(File.Open(path,FileMode.Open));//FileMode.Open : 파일이 없을경우 Exception
-		return textReader;
+		return new StreamReader(File.Open(path,FileMode.Open));//FileMode.Open : 파일이 없을경우 Exception
 	}
 	
 	public static void FileDelete(string path){
@@ -70,13 +62,11 @@ public class FileManager {
 	public static void DeleteFile(string path){File.Delete(path);}	
 
 	public static byte[] GetBytes(string str){
-		byte[] bytes = System.Text.Encoding.UTF8.GetBytes(str);
-		return bytes;
+		return System.Text.Encoding.UTF8.GetBytes(str);
 	}
 
 	public static string GetString(byte[] bytes){
-		string str = System.Text.Encoding.UTF8.GetString(bytes);
-		return str;
+		return System.Text.Encoding.UTF8.GetString(bytes);
 	}
 
 	public static string GetAssetPath(){

@@ -183,7 +183,7 @@ public class GameController : MonoBehaviour {
   }
 
   public void OnPause() {
-    UIPauseManager pauseController = UIResourceManager.Shared.CreateUIPauseManager();
+    UIResourceManager.Shared.CreateUIPauseManager();
     Time.timeScale = 0f;
   }
 

@@ -76,8 +76,6 @@ public class GameData
 
 	public List<T> GetDataArray<T>()where T : iData
 	{
-		T t = default(T);
-		
 		Type type = typeof(T);
 		Dictionary<string, iData> dic = null;
 
@@ -155,7 +153,7 @@ public class GameData
 			StageData stage = GetData<StageData>(data.Stage);
 			if (stage != null)
 			{
-				GetData<StageData>(data.Stage).AddWave(data);
+				stage.AddWave(data);
 			}
 
 			dataDic[type].Add(arr_Data[ 0], data);

@@ -84,8 +84,7 @@ public class MonsterUnit : BaseUnit
 
         TotalCoin = 0;
 
-        float value = attackDamage * 0.5f;
-        BlockManager.Shared.target.Damaged(Mathf.CeilToInt(value));
+        BlockManager.Shared.target.Damaged(Mathf.CeilToInt(attackDamage * 0.5f));
     }
 
     public override void Damaged(int damage)

@@ -37,7 +37,7 @@ public class ResourceManager : MonoBehaviour {
     public GameObject InstantiateObj(string path)
     {
         GameObject obj;
-        List<GameObject> listObjectPool = new List<GameObject>();
+        List<GameObject> listObjectPool;
 
         if (resourceObjectPool.TryGetValue(path, out listObjectPool) == false)
         {
@@ -69,8 +69,7 @@ public class ResourceManager : MonoBehaviour {
 
     public GameObject CreateBG(string name)
     {
-        GameObject obj = InstantiateObj(string.Format("Prefab/BG/{0}",name));
-        return obj;
+        return InstantiateObj(string.Format("Prefab/BG/{0}",name));
     }
 
     public HeroUnit CreateHeroUnit()

@@ -40,8 +40,7 @@ public class ScoreManager
     {
         get
         {
-            string rough_score = (score - (score % 1000f)).ToString();
-            return rough_score;
+            return (score - (score % 1000f)).ToString();
         }
     }
 

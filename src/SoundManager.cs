@@ -84,7 +84,6 @@ public class SoundManager : MonoBehaviour
 
 	public AudioClip GetAudioSource(string type, string name)
 	{
-		AudioClip clip = Resources.Load<AudioClip>(string.Format("Sound/{0}/{1}", type, name));
-		return clip;
+		return Resources.Load<AudioClip>(string.Format("Sound/{0}/{1}", type, name));
 	}
 }

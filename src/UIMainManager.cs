@@ -71,7 +71,7 @@ public class UIMainManager : MonoBehaviour
 
 	public void OnOptionClick()
 	{
-		UIOptionManager service = UIResourceManager.Shared.CreateUIOptionManager();
+		UIResourceManager.Shared.CreateUIOptionManager();
 	}
 
 	public void DestroyMain(UIBlackInOut black)

@@ -48,7 +48,7 @@ public class UIOptionManager : MonoBehaviour
         black.FadeOut();
         black.OnFinishAction -= CreateLanguage;
 
-        var language = UIResourceManager.Shared.CreateUILanguage();
+        UIResourceManager.Shared.CreateUILanguage();
     }
 
     public void OnTutorialViewBtnClick() {
@@ -92,6 +92,6 @@ public class UIOptionManager : MonoBehaviour
     }
 
     public void CreateTutorial8() {
-        var tutorial8 = UIResourceManager.Shared.CreateUITutorial8();
+        UIResourceManager.Shared.CreateUITutorial8();
     }
 }

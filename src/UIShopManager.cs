@@ -150,7 +150,7 @@ public class UIShopManager : MonoBehaviour
 
         if (!UserData.Shared.IsView(VIEW_TUTORIAL.How_To_Use_Shop))
         {
-            UITutorial7 tutoiral7 = UIResourceManager.Shared.CreateUITutorial7();
+            UIResourceManager.Shared.CreateUITutorial7();
             UserData.Shared.ViewTutorial(VIEW_TUTORIAL.How_To_Use_Shop);
             UserData.Shared.SaveData();
         }

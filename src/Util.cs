@@ -35,8 +35,7 @@ public class Util
 	public static T RandomEnumValue<T>()
 	{
 		Array values = Enum.GetValues(typeof(T));
-		T randomBar = (T)values.GetValue(Random.Range(0, values.Length));
-		return randomBar;
+		return (T)values.GetValue(Random.Range(0, values.Length));
 	}
 
 	/// <summary>
@@ -85,9 +84,8 @@ public class Util
 	// clamp radian ( 360도 이상의 각도는 360도 이하로 clamp하여 준다)
 	public static float Clamp360DegreeRangeRadian(float radian)
 	{
-		// retval in the range -2PI to 2PI
-		float retval = radian;
-		return retval % (2 * Mathf.PI);
+		// the result is in the range -2PI to 2PI
+		return radian % (2 * Mathf.PI);
 	}
 
 	// clamp degree ( 360도 이상의 각도는 360도 이하로 clamp하여 준다)
