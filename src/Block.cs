@@ -271,11 +271,11 @@ public class Block : MonoBehaviour
 		
 		sprite.gameObject.SetActive(true);
 		
-		tk2dSpriteAnimator rightSpriteAnim = sprite.GetComponent<tk2dSpriteAnimator>();
-		if(rightSpriteAnim)
+		tk2dSpriteAnimator spriteAnimator = sprite.GetComponent<tk2dSpriteAnimator>();
+		if(spriteAnimator)
 		{
-			rightSpriteAnim.enabled = false;
-			rightSpriteAnim.Stop();
+			spriteAnimator.enabled = false;
+			spriteAnimator.Stop();
 		}
 		
 		row = -10;
@@ -352,11 +352,11 @@ public class Block : MonoBehaviour
 		
 		if (type != BLOCK_TYPE.Block3)
 		{
-			tk2dSpriteAnimator rightSpriteAnim = sprite.GetComponent<tk2dSpriteAnimator>();
-			if(rightSpriteAnim)
+			tk2dSpriteAnimator spriteAnimator = sprite.GetComponent<tk2dSpriteAnimator>();
+			if(spriteAnimator)
 			{
-				rightSpriteAnim.enabled = false;
-				rightSpriteAnim.Stop();
+				spriteAnimator.enabled = false;
+				spriteAnimator.Stop();
 			}
 		}
 		
@@ -406,11 +406,11 @@ public class Block : MonoBehaviour
 				return "block2";
 
 			case BLOCK_TYPE.Block3:
-				tk2dSpriteAnimator rightSpriteAnim = sprite.GetComponent<tk2dSpriteAnimator>();
-				if(rightSpriteAnim)
+				tk2dSpriteAnimator spriteAnimator = sprite.GetComponent<tk2dSpriteAnimator>();
+				if(spriteAnimator)
 				{
-					rightSpriteAnim.enabled = true;
-					rightSpriteAnim.Play();
+					spriteAnimator.enabled = true;
+					spriteAnimator.Play();
 				}
 				return "block3";
 

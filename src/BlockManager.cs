@@ -146,13 +146,13 @@ public class BlockManager : MonoBehaviour
     /// <returns></returns>
     public Block GetPreselectBlock()
     {
-        Block re = preselectBlockList[0];
+        Block block = preselectBlockList[0];
         preselectBlockList.RemoveAt(0);
         if (preselectBlockList.Count < GlobalConstants.kBLOCK_PRESELECT_LENGTH)
         {
             SetPreselectList();
         }
-        return re;
+        return block;
     }
     int GetSpecialBlockCount()
     {
@@ -1057,20 +1057,20 @@ public class BlockManager : MonoBehaviour
 
     public Block CreateBlock(int row, int column)
     {
-        Block re = GetPreselectBlock();
+        Block block = GetPreselectBlock();
 
         // 튜토리얼 연출
-        if (re.BlockType == BLOCK_TYPE.Special &&
+        if (block.BlockType == BLOCK_TYPE.Special &&
             !UserData.Shared.IsView(VIEW_TUTORIAL.Special_Block) &&
             !UITutorial4.tutorial4View)
         {
             UITutorial4.tutorial4View = true;
         }
 
-        re.Position = new Vector3(GlobalConstants.kBLOCK_INTERVAL * row, 150);
-        re.Assign(row, column);
+        block.Position = new Vector3(GlobalConstants.kBLOCK_INTERVAL * row, 150);
+        block.Assign(row, column);
 
-        return re;
+        return block;
     }
 
     #endregion

@@ -78,8 +78,8 @@ public class DropGem : MonoBehaviour {
 
 
         if (BattleManager.Shared.hero.upperSideUnit != null) {
-            var unit = BattleManager.Shared.hero.upperSideUnit.transform.position;
-            if (transform.position.x < unit.x + 30f && transform.position.x > unit.x - 30f) {
+            var unitPosition = BattleManager.Shared.hero.upperSideUnit.transform.position;
+            if (transform.position.x < unitPosition.x + 30f && transform.position.x > unitPosition.x - 30f) {
                 BattleManager.Shared.hero.EarnGem(amount);
                 ResourceManager.Shared.DestroyObj(gameObject);
             }

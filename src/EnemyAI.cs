@@ -14,7 +14,7 @@ public class EnemyAI : MonoBehaviour {
 	public bool endTurn = false;
 	public bool isSpecialFlee = false;
 
-	public Dictionary<BLOCK_TYPE, int> typeToBlockList = new Dictionary<BLOCK_TYPE, int>();
+	public Dictionary<BLOCK_TYPE, int> typeToBlockCount = new Dictionary<BLOCK_TYPE, int>();
 
 	private Block mainCheckBlock; // 메인 기준 블럭.
 	private BlockArray list = new BlockArray();
@@ -56,16 +56,16 @@ public class EnemyAI : MonoBehaviour {
 
 		for (int i = 0; i < GlobalConstants.kROW; i++) {
 			for (int j = 0; j < GlobalConstants.kCOLUMN; j++) {
-				if (typeToBlockList.ContainsKey(list[i, j].BlockType)) {
-					typeToBlockList[list[i, j].BlockType] += 1;
+				if (typeToBlockCount.ContainsKey(list[i, j].BlockType)) {
+					typeToBlockCount[list[i, j].BlockType] += 1;
 				} 
 				else {
-					typeToBlockList.Add(list[i, j].BlockType, 1);
+					typeToBlockCount.Add(list[i, j].BlockType, 1);
 				}
 			}
 		}
 
-		foreach (int length in typeToBlockList.Values) {
+		foreach (int length in typeToBlockCount.Values) {
 			if (longestLength < length) {
 				longestLength = length;
 			}
@@ -92,7 +92,7 @@ public class EnemyAI : MonoBehaviour {
 		}
 
 		yield return null;
-		typeToBlockList.Clear();
+		typeToBlockCount.Clear();
 		SelectBlock(longestBlockList);
 	}
 
@@ -151,7 +151,7 @@ public class EnemyAI : MonoBehaviour {
 	}
 
 	private void CheckBlock(Block block, int i, int j, List<Block> already) {
-		if ((i == 0 && j == 0) || (block.Row + i < 0 || block.Row + i >= GlobalConstants.kROW || block.Column + j < 0 || block.Column + j >= GlobalConstants.kCOLUMN || longestBlockList.Count >= longestLength || already.Count >= typeToBlockList[block.BlockType] || checkCount >= 25000)) {
+		if ((i == 0 && j == 0) || (block.Row + i < 0 || block.Row + i >= GlobalConstants.kROW || block.Column + j < 0 || block.Column + j >= GlobalConstants.kCOLUMN || longestBlockList.Count >= longestLength || already.Count >= typeToBlockCount[block.BlockType] || checkCount >= 25000)) {
 			return;
 		}
 		
@@ -169,7 +169,7 @@ public class EnemyAI : MonoBehaviour {
 
 		for (int i_c = -1; i_c <= 1; i_c++) {
 			for (int j_c = -1; j_c <= 1; j_c++) {
-				if ((i_c == 0 && j_c == 0) || (block.Row + i_c < 0 || block.Row + i_c >= GlobalConstants.kROW || block.Column + j_c < 0 || block.Column + j_c >= GlobalConstants.kCOLUMN || longestBlockList.Count >= longestLength || already_list.Length >= typeToBlockList[block.BlockType])) {
+				if ((i_c == 0 && j_c == 0) || (block.Row + i_c < 0 || block.Row + i_c >= GlobalConstants.kROW || block.Column + j_c < 0 || block.Column + j_c >= GlobalConstants.kCOLUMN || longestBlockList.Count >= longestLength || already_list.Length >= typeToBlockCount[block.BlockType])) {
 					continue;
 				}
 				

@@ -15,14 +15,14 @@ public class HeroPlayGuide : MonoBehaviour
 
     Block mainCheckBlock;
 
-    public Dictionary<BLOCK_TYPE, int> typeToBlockList = new Dictionary<BLOCK_TYPE, int>();
+    public Dictionary<BLOCK_TYPE, int> typeToBlockCount = new Dictionary<BLOCK_TYPE, int>();
     BlockArray list = new BlockArray();
 
     public HeroBlock Hero_Block { get { return heroBlock; } }
     public TweenScale point;
     public bool startGuide;
 
-    public Vector3 SetPosition
+    public Vector3 PointPosition
     {
         get
         {
@@ -68,7 +68,7 @@ public class HeroPlayGuide : MonoBehaviour
     {
         bool point_animating = true;
         point.gameObject.SetActive(true);
-        SetPosition = heroBlock.transform.position;
+        PointPosition = heroBlock.transform.position;
         point.ResetToBeginning();
         point.PlayForward();
         point.SetOnFinished(() =>
@@ -82,9 +82,9 @@ public class HeroPlayGuide : MonoBehaviour
         foreach (Block b in longestBlockList)
         {
             Vector3 pos = b.transform.position;
-            while (pos != SetPosition)
+            while (pos != PointPosition)
             {
-                SetPosition = Vector3.MoveTowards(SetPosition, pos, 800f * Time.deltaTime);
+                PointPosition = Vector3.MoveTowards(PointPosition, pos, 800f * Time.deltaTime);
                 yield return null;
             }
         }
@@ -104,21 +104,21 @@ public class HeroPlayGuide : MonoBehaviour
         startGuide = true;
         longestBlockList.Clear();
         checkCount = 0;
-        typeToBlockList.Clear();
+        typeToBlockCount.Clear();
         longestLength = 0;
         list = blockManager.BlockList;
         for (int i = 0; i< GlobalConstants.kROW; i++)
         {
             for (int j = 0; j < GlobalConstants.kCOLUMN; j++)
             {
-                if (typeToBlockList.ContainsKey(list[i, j].BlockType))
-                    typeToBlockList[list[i, j].BlockType]++;
+                if (typeToBlockCount.ContainsKey(list[i, j].BlockType))
+                    typeToBlockCount[list[i, j].BlockType]++;
                 else
-                    typeToBlockList.Add(list[i, j].BlockType, 1);
+                    typeToBlockCount.Add(list[i, j].BlockType, 1);
             }
         }
 
-        foreach (int n in typeToBlockList.Values)
+        foreach (int n in typeToBlockCount.Values)
         {
             if (longestLength < n)
                 longestLength = n;

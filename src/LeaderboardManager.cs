@@ -36,7 +36,7 @@ public class LeaderboardManager
 	{
 		if (!GooglePlayConnection.CheckState())
 		{
-			GooglePlayConnection.ActionConnectionResultReceived += ActionConnectionResultReceived;
+			GooglePlayConnection.ActionConnectionResultReceived += OnConnectionResultReceived;
 
 			SA_Singleton<GooglePlayConnection>.Instance.Connect();
 			return;
@@ -47,7 +47,7 @@ public class LeaderboardManager
 	{
 		if (!GooglePlayConnection.CheckState())
 		{
-			GooglePlayConnection.ActionConnectionResultReceived += ActionConnectionResultReceived;
+			GooglePlayConnection.ActionConnectionResultReceived += OnConnectionResultReceived;
 			
 			SA_Singleton<GooglePlayConnection>.Instance.Connect();
 			return;
@@ -57,9 +57,9 @@ public class LeaderboardManager
 		SA_Singleton<GooglePlayManager>.Instance.LoadLeaderBoards();
 	}
 	
-	void ActionConnectionResultReceived(GooglePlayConnectionResult obj)
+	void OnConnectionResultReceived(GooglePlayConnectionResult obj)
 	{
-		GooglePlayConnection.ActionConnectionResultReceived -= ActionConnectionResultReceived;
+		GooglePlayConnection.ActionConnectionResultReceived -= OnConnectionResultReceived;
 		Debug.Log(" Connect : " + obj.IsSuccess);
 	}
 

@@ -39,12 +39,12 @@ public class ShotLoading : MonoBehaviour {
             {
                 dotCount = 0;
             }
-            string temp = string.Empty;
+            string dots = string.Empty;
             for (int i = 0; i < dotCount; i++)
             {
-                temp += ".";
+                dots += ".";
             }
-            loadingText.SetText(string.Format("<outline>{0}{1}", loading,temp));
+            loadingText.SetText(string.Format("<outline>{0}{1}", loading,dots));
             loadingText.RenderText();
         }
     }

@@ -11,7 +11,7 @@ public class SoundManager : MonoBehaviour
 
 	private bool isOnSfx = true;
 	private bool isOnBgm = true;
-	private string tempName = string.Empty;
+	private string lastSfxName = string.Empty;
 
 	public static SoundManager Shared
 	{
@@ -40,9 +40,9 @@ public class SoundManager : MonoBehaviour
 			bgm.Stop();
 	}
 
-	private void ResetTempName()
+	private void ResetLastSfxName()
 	{
-		tempName = string.Empty;
+		lastSfxName = string.Empty;
 	}
 
 	public void PlaySFX(string name)
@@ -50,13 +50,13 @@ public class SoundManager : MonoBehaviour
 		if (isOnSfx)
 		{
 			// skip the same sound requested again in a short time
-			if (tempName == name)
+			if (lastSfxName == name)
 				return;
 
-			tempName = name;
-			Invoke("ResetTempName", 0.03f);
+			lastSfxName = name;
+			Invoke("ResetLastSfxName", 0.03f);
 
-			AudioClip clip = GetAudioSource("Sfx", name);
+			AudioClip clip = GetAudioClip("Sfx", name);
 			if (clip != null)
 			{
 				foreach (AudioSource source in sfxList)
@@ -76,13 +76,13 @@ public class SoundManager : MonoBehaviour
 	{
 		if (isOnBgm)
 		{
-			bgm.clip = GetAudioSource("BGM", name);
+			bgm.clip = GetAudioClip("BGM", name);
 			if (bgm.clip != null)
 				bgm.Play();
 		}
 	}
 
-	public AudioClip GetAudioSource(string type, string name)
+	public AudioClip GetAudioClip(string type, string name)
 	{
 		return Resources.Load<AudioClip>(string.Format("Sound/{0}/{1}", type, name));
 	}

@@ -20,7 +20,7 @@ public class UICharacterChangeManager : MonoBehaviour
 	private HeroUnit selectedUnit;
 	private float maxLength;
 	private bool touchOK = false;
-	private int ran;
+	private int randomIndex;
 	private IAPData iapData;
 
 	public VoidDelegate OnEnd;
@@ -238,8 +238,8 @@ public class UICharacterChangeManager : MonoBehaviour
 		{
 			if(selectedUnit.Data.id == "HERO_PRINCESS")
 			{
-				UIPopupManager service = UIResourceManager.Shared.CreateUIPopupManager();
-				service.CreateUIPopup("TEXT_MSG_WARNING", "TEXT_PRINCESS_POPUP_DESC", POPUP_TYPE.OK);
+				UIPopupManager popup = UIResourceManager.Shared.CreateUIPopupManager();
+				popup.CreateUIPopup("TEXT_MSG_WARNING", "TEXT_PRINCESS_POPUP_DESC", POPUP_TYPE.OK);
 			}
 			else
 			{
@@ -263,8 +263,8 @@ public class UICharacterChangeManager : MonoBehaviour
 		{
 			UserData.Shared.UnitID = selectedUnit.Data.id;
 			UserData.Shared.SaveData();
-			UIBlackInOut service = UIResourceManager.Shared.CreateUIBlackInOut();
-			service.OnFinishAction += DestroyCharacterChange;
+			UIBlackInOut black = UIResourceManager.Shared.CreateUIBlackInOut();
+			black.OnFinishAction += DestroyCharacterChange;
 		}
 	}
 
@@ -299,15 +299,15 @@ public class UICharacterChangeManager : MonoBehaviour
 	{
 		if(UserData.Shared.PrincessCoin < GlobalConstants.kCHARACTER_RANDOM_GEM)
 		{
-			UIPopupManager service = UIResourceManager.Shared.CreateUIPopupManager();
-			service.CreateUIPopup("TEXT_MSG_WARNING", "TEXT_MSG_ENOUGH_GEM_GO_IAP", POPUP_TYPE.YESORNO);
-			service.btn1OnClick += OnMoreClick;
+			UIPopupManager popup = UIResourceManager.Shared.CreateUIPopupManager();
+			popup.CreateUIPopup("TEXT_MSG_WARNING", "TEXT_MSG_ENOUGH_GEM_GO_IAP", POPUP_TYPE.YESORNO);
+			popup.btn1OnClick += OnMoreClick;
 			return;
 		}
 		do
 		{
-			ran = UnityEngine.Random.Range(0, heroUnitList.Count - 1);
-		}while (UserData.Shared.OwnUnitIDList.Contains(heroUnitList[ran].Data.id) || heroUnitList[ran].Data.id == "HERO_PRINCESS");
+			randomIndex = UnityEngine.Random.Range(0, heroUnitList.Count - 1);
+		}while (UserData.Shared.OwnUnitIDList.Contains(heroUnitList[randomIndex].Data.id) || heroUnitList[randomIndex].Data.id == "HERO_PRINCESS");
 		UIBlackInOut fade = UIResourceManager.Shared.CreateUIBlackInOut();
 		fade.OnFinishAction += CreateUIRandom;
 		UserData.Shared.PrincessCoin -= GlobalConstants.kCHARACTER_RANDOM_GEM;
@@ -339,32 +339,32 @@ public class UICharacterChangeManager : MonoBehaviour
 	{
 		black.FadeOut();
 		black.OnFinishAction -= CreateUIRandom;
-		UIRandom service = UIResourceManager.Shared.CreateUIRandom();
-		service.SetRandom(heroUnitList[ran]);
-		scrollArea.localPosition = new Vector3(-(140 * (ran)), scrollArea.localPosition.y, scrollArea.localPosition.z);
-		PurchaseCharacter(heroUnitList[ran]);
+		UIRandom random = UIResourceManager.Shared.CreateUIRandom();
+		random.SetRandom(heroUnitList[randomIndex]);
+		scrollArea.localPosition = new Vector3(-(140 * (randomIndex)), scrollArea.localPosition.y, scrollArea.localPosition.z);
+		PurchaseCharacter(heroUnitList[randomIndex]);
 		CharacterStatusChange();
 	}
 
 	public void OnBackClick()
 	{
-		UIBlackInOut service = UIResourceManager.Shared.CreateUIBlackInOut();
-		service.OnFinishAction += DestroyCharacterChange;
+		UIBlackInOut black = UIResourceManager.Shared.CreateUIBlackInOut();
+		black.OnFinishAction += DestroyCharacterChange;
 	}
 	
 	public void OnMoreClick()
 	{
-		UIBlackInOut service = UIResourceManager.Shared.CreateUIBlackInOut();
-		service.OnFinishAction += CreateIAP;
+		UIBlackInOut black = UIResourceManager.Shared.CreateUIBlackInOut();
+		black.OnFinishAction += CreateIAP;
 	}
 	
 	public void CreateIAP(UIBlackInOut black)
 	{
 		black.FadeOut();
 		black.OnFinishAction -= CreateIAP;
-		UIIAPManager service = UIResourceManager.Shared.CreateUIIAPManager();
-		service.SetIAP(true);
-		service.backClickDelegate += SetGem;
+		UIIAPManager iap = UIResourceManager.Shared.CreateUIIAPManager();
+		iap.SetIAP(true);
+		iap.backClickDelegate += SetGem;
 	}
 
 	public void SetGem()

@@ -74,8 +74,8 @@ public class UIIAPManager : MonoBehaviour
 
 	public void OnBackClick()
 	{
-		UIBlackInOut service = UIResourceManager.Shared.CreateUIBlackInOut();
-		service.OnFinishAction += DestroyIAP;
+		UIBlackInOut black = UIResourceManager.Shared.CreateUIBlackInOut();
+		black.OnFinishAction += DestroyIAP;
 
 		if (backClickDelegate != null)
 		{

@@ -26,16 +26,16 @@ public class UIMainManager : MonoBehaviour
 
 		SoundManager.Shared.PlaySFX(SoundConstants.kSFX_START);
 
-		UIBlackInOut service = UIResourceManager.Shared.CreateUIBlackInOut();
-		service.OnFinishAction += DestroyMain;
+		UIBlackInOut black = UIResourceManager.Shared.CreateUIBlackInOut();
+		black.OnFinishAction += DestroyMain;
 
 		UserData.Shared.PlayCount++;
 		UserData.Shared.SaveData();
 	}
 
-	private void ActionConnectionResultReceived(GooglePlayConnectionResult result) 
+	private void OnConnectionResultReceived(GooglePlayConnectionResult result) 
 	{
-		GooglePlayConnection.ActionConnectionResultReceived -= ActionConnectionResultReceived;
+		GooglePlayConnection.ActionConnectionResultReceived -= OnConnectionResultReceived;
 		if (result.IsSuccess)
 		{
 			Debug.Log("Connected!");
@@ -53,20 +53,20 @@ public class UIMainManager : MonoBehaviour
 
 	public void OnCartClick()
 	{
-		UIBlackInOut service = UIResourceManager.Shared.CreateUIBlackInOut();
-		service.OnFinishAction += CreateUIIAP;
+		UIBlackInOut black = UIResourceManager.Shared.CreateUIBlackInOut();
+		black.OnFinishAction += CreateUIIAP;
 	}
 
 	public void OnUpgradeClick()
 	{
-		UIBlackInOut service = UIResourceManager.Shared.CreateUIBlackInOut();
-		service.OnFinishAction += CreateUIUpgrade;
+		UIBlackInOut black = UIResourceManager.Shared.CreateUIBlackInOut();
+		black.OnFinishAction += CreateUIUpgrade;
 	}
 
 	public void OnCharacterChangeClick()
 	{
-		UIBlackInOut service = UIResourceManager.Shared.CreateUIBlackInOut();
-		service.OnFinishAction += CreateUICharacterChange;
+		UIBlackInOut black = UIResourceManager.Shared.CreateUIBlackInOut();
+		black.OnFinishAction += CreateUICharacterChange;
 	}
 
 	public void OnOptionClick()
@@ -86,24 +86,24 @@ public class UIMainManager : MonoBehaviour
 	{
 		black.FadeOut();
 		black.OnFinishAction -= CreateUICharacterChange;
-		UICharacterChangeManager service = UIResourceManager.Shared.CreateUICharacterChangeManager();
-		service.SetCharacterChange();
-		service.OnEnd = SetMainCharacter;
+		UICharacterChangeManager characterChange = UIResourceManager.Shared.CreateUICharacterChangeManager();
+		characterChange.SetCharacterChange();
+		characterChange.OnEnd = SetMainCharacter;
 	}
 
 	public void CreateUIUpgrade(UIBlackInOut black)
 	{
 		black.FadeOut();
 		black.OnFinishAction -= CreateUIUpgrade;
-		UIUpgradeManager service = UIResourceManager.Shared.CreateUIUpgradeManager();
-		service.SetUpgrade();
+		UIUpgradeManager upgrade = UIResourceManager.Shared.CreateUIUpgradeManager();
+		upgrade.SetUpgrade();
 	}
 
 	public void CreateUIIAP(UIBlackInOut black)
 	{
 		black.FadeOut();
 		black.OnFinishAction -= CreateUIIAP;
-		UIIAPManager service = UIResourceManager.Shared.CreateUIIAPManager();
-		service.SetIAP(false);
+		UIIAPManager iap = UIResourceManager.Shared.CreateUIIAPManager();
+		iap.SetIAP(false);
 	}
 }

@@ -185,11 +185,11 @@ public class UIShopManager : MonoBehaviour
 
         int rare_unlock = UserData.Shared.GetUpgradeCount("UPGRADE_SPECIAL_ITEM");
 
-        bool rare_unlock_num = rare_unlock == 0 ? false : true;
+        bool rare_unlocked = rare_unlock == 0 ? false : true;
 
         foreach (ItemData data in GameData.Shared.GetDataArray<ItemData>())
         {
-            if(!rare_unlock_num && data.RarityType == ITEM_RARITY.Rare)
+            if(!rare_unlocked && data.RarityType == ITEM_RARITY.Rare)
                 continue;
             itemList.Add(data);
         }

@@ -555,9 +555,9 @@ public class Circle2D
 
 	public bool Overlay(Circle2D c)
 	{
-		float cossum = (this.radius + c.radius) * (this.radius + c.radius);
-		float centerDis = (this.center - c.center).sqrMagnitude;
-		return cossum >= centerDis;
+		float radiusSumSqr = (this.radius + c.radius) * (this.radius + c.radius);
+		float centerDistSqr = (this.center - c.center).sqrMagnitude;
+		return radiusSumSqr >= centerDistSqr;
 	}
 
 	public bool Contain(Vector2 p)
