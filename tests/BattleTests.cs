@@ -1,4 +1,4 @@
-// Issue "Battle" (J3 hero turn, J4 enemy turn, J5 kill, J10 shuffle, J23 play guide): chains chosen from the printed board.
+// The battle: hero turn, enemy turn, a kill, the shuffle and the play guide, with chains chosen from the printed board.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -19,7 +19,7 @@ public class BattleTests : PlayerTests
 	static string Held(string t) { return Regex.Match(t, "held text BlockManager/expectationDamage: (.*)").Groups[1].Value; }
 
 	[Fact]
-	public void J3_ChainShowsExpectationDealsDamageMovesHeroAndRefills()
+	public void ChainShowsExpectationDealsDamageMovesHeroAndRefills()
 	{
 		var chain = Chain(Board(Play(14, "board")), "BR").Take(4).ToList();
 		Assert.Equal(4, chain.Count);
@@ -37,7 +37,7 @@ public class BattleTests : PlayerTests
 	}
 
 	[Fact]
-	public void J3_DragBackUnselectsGapsFillInPinkHealsYellowEarns()
+	public void DragBackUnselectsGapsFillInPinkHealsYellowEarns()
 	{
 		var g = Board(Play(14, "board"));
 		var c = Chain(g, "BR");
@@ -59,7 +59,7 @@ public class BattleTests : PlayerTests
 	}
 
 	[Fact]
-	public void J4_EnemyAttacksHeroAndFullCoinBarAddsSuperAttack()
+	public void EnemyAttacksHeroAndFullCoinBarAddsSuperAttack()
 	{
 		string t = Play(9, "board");
 		var one = Drag(Chain(Board(t), "BR").Take(2));
@@ -77,7 +77,7 @@ public class BattleTests : PlayerTests
 	}
 
 	[Fact]
-	public void J5_OneShotKillHealsEarnsScoresDropsGemAndOpensShop()
+	public void OneShotKillHealsEarnsScoresDropsGemAndOpensShop()
 	{
 		var chain = Chain(Board(Play(2, "board")), "BR");
 		string t = Play(2, Drag(chain), "wait 1.8", "screen", "wait 0.4", "screen", "wait 2", "screen", "tap OnBGClick 1", "tap OnEXITClick", "wait 1.2", "screen");
@@ -99,7 +99,7 @@ public class BattleTests : PlayerTests
 	}
 
 	[Fact]
-	public void J10_ShuffleUpgradeGivesTwoShufflesThatPermuteTheBoard()
+	public void ShuffleUpgradeGivesTwoShufflesThatPermuteTheBoard()
 	{
 		string t = PlayerRun.Run(NewDataDir(), 1, new[] { "wait 4", "tap OnCartClick", "wait 1", "tap OnBuyClick 3", "wait 3", "tap OnBackClick",
 			"wait 1", "tap OnUpgradeClick", "wait 1", "tap OnBuyClick 6", "wait 1", "tap OnBackClick", "wait 1" }.Concat(start.Skip(1)).Concat(new[] {
@@ -119,7 +119,7 @@ public class BattleTests : PlayerTests
 	}
 
 	[Fact]
-	public void J23_TouchingAFarBlockShowsTheGuidePoint()
+	public void TouchingAFarBlockShowsTheGuidePoint()
 	{
 		var g = Board(Play(1, "board"));
 		var h = g.First(p => p.Value == "H").Key;

@@ -1,4 +1,4 @@
-// Issue "End of a run": the princess ending, defeat and the result screen's buttons, the leaderboard.
+// The end of a run: the princess ending, defeat and the result screen's buttons, the leaderboard.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,7 +18,7 @@ public class EndRunTests : PlayerTests
 	static int Number(string screen, string what) { return int.Parse(Value(screen, what)); }
 
 	[Fact]
-	public void J12_LastWaveWalksToThePrincessUnlocksHerThenWinResult()
+	public void LastWaveWalksToThePrincessUnlocksHerThenWinResult()
 	{
 		using (var run = new Game(3))
 		{
@@ -50,7 +50,7 @@ public class EndRunTests : PlayerTests
 	}
 
 	[Fact]
-	public void J13_DefeatResultThenReviveByAdRetryAndMainMenu()
+	public void DefeatResultThenReviveByAdRetryAndMainMenu()
 	{
 		using (var run = new Game(1))
 		{
@@ -98,7 +98,7 @@ public class EndRunTests : PlayerTests
 	}
 
 	[Fact]
-	public void J13_WithoutAdsReviveCostsFiveGemsElseOffersTheGemShop()
+	public void WithoutAdsReviveCostsFiveGemsElseOffersTheGemShop()
 	{
 		string data = NewDataDir();
 		using (var run = new Game(1, data, false))
@@ -130,7 +130,7 @@ public class EndRunTests : PlayerTests
 	}
 
 	[Fact]
-	public void J13_ReviewPopupOnceAfterTheThirdPlay()
+	public void ReviewPopupOnceAfterTheThirdPlay()
 	{
 		using (var run = new Game(4))
 		{
@@ -149,7 +149,7 @@ public class EndRunTests : PlayerTests
 	}
 
 	[Fact]
-	public void J13_FallenToAMimicThatOpensStage2MainAndRetryGoOn()
+	public void FallenToAMimicThatOpensStage2MainAndRetryGoOn()
 	{
 		foreach (string button in new[] { "btnMainClicked", "btnRetryClicked" })
 			using (var run = new Game(11))
@@ -170,7 +170,7 @@ public class EndRunTests : PlayerTests
 	}
 
 	[Fact]
-	public void J19_ResultSubmitsTheScoreAndTheMenuShowsTheLeaderboard()
+	public void ResultSubmitsTheScoreAndTheMenuShowsTheLeaderboard()
 	{
 		using (var run = new Game(2))
 		{

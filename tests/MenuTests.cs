@@ -1,4 +1,4 @@
-// Issue "Menus": pause, options, upgrades, IAP shop, characters, back key, cheat warning and app pause.
+// The menus: pause, options, upgrades, IAP shop, characters, back key, cheat warning and app pause.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -74,7 +74,7 @@ public class MenuTests : PlayerTests
 	// ---- jobs
 
 	[Fact]
-	public void J14_PauseStopsTimeSavesSoundResumesAndQuitsToMenu()
+	public void PauseStopsTimeSavesSoundResumesAndQuitsToMenu()
 	{
 		string t = PlayerRun.Run(NewDataDir(), 1, "wait 3", "tap OnStartClick", "wait 1", "tap OnPause", "tap OnMusicBtnClick", "screen",
 			"wait 3", "screen", "tap OnResumeClick", "wait 3", "screen", "tap OnPause", "tap OnQuitClick", "wait 1", "tap OnOptionClick", "screen");
@@ -98,7 +98,7 @@ public class MenuTests : PlayerTests
 	}
 
 	[Fact]
-	public void J15_OptionsSaveSoundOpenReviewChangeLanguageAndShowTutorials()
+	public void OptionsSaveSoundOpenReviewChangeLanguageAndShowTutorials()
 	{
 		var script = new List<string> { "wait 3", "tap OnOptionClick", "tap OnSFXBtnClick", "tap OnReviewClick", "screen", "tap OnTutorialViewBtnClick" };
 		for (int i = 0; i < 8; i++) script.AddRange(new[] { "screen", "tap OnBGClick" });
@@ -122,7 +122,7 @@ public class MenuTests : PlayerTests
 	}
 
 	[Fact]
-	public void J16_UpgradesCostGemsDoublePerStepTopOutAndAreUsedInGame()
+	public void UpgradesCostGemsDoublePerStepTopOutAndAreUsedInGame()
 	{
 		string t = PlayerRun.Run(NewDataDir(), 1, "wait 3", "tap OnUpgradeClick", "wait 1", "screen", "tap OnBuyClick 6", "screen", "tap btn1Clicked",
 			"tap OnMoreClick", "wait 1", "tap OnBuyClick 1", "wait 1", "tap OnBackClick", "wait 1", "tap OnBuyClick 6", "screen", "tap OnBuyClick 6", "screen",
@@ -144,7 +144,7 @@ public class MenuTests : PlayerTests
 	}
 
 	[Fact]
-	public void J17_ShopShowsPricesAdGrantsGemsStoreEndsUnpaid()
+	public void ShopShowsPricesAdGrantsGemsStoreEndsUnpaid()
 	{
 		string t = PlayerRun.Run(NewDataDir(), 1, "wait 3", "tap OnCartClick", "wait 1", "screen", "tap OnBuyClick 3", "wait 1", "screen",
 			"tap OnBuyClick 4", "screen", "wait 0.1", "screen", "tap OnBackClick", "wait 1", "tap OnCartClick", "wait 1", "screen");
@@ -167,7 +167,7 @@ public class MenuTests : PlayerTests
 	}
 
 	[Fact]
-	public void J17_StoreAnsweringPaidGrantsAllHeroesDoublerAndGemsSaved()
+	public void StoreAnsweringPaidGrantsAllHeroesDoublerAndGemsSaved()
 	{
 		string data = NewDataDir();
 		string t = RunInside(data, new string[0], "wait 3", "tap OnCartClick", "wait 1",
@@ -192,7 +192,7 @@ public class MenuTests : PlayerTests
 	}
 
 	[Fact]
-	public void J18_CharactersShowBoardsLockedPricePrincessPopupAndRandomHero()
+	public void CharactersShowBoardsLockedPricePrincessPopupAndRandomHero()
 	{
 		string t = PlayerRun.Run(NewDataDir(), 1, "wait 3", "tap OnCharacterChangeClick", "wait 1", "screen", "tap OnRightClick", "tap OnSelectClick", "screen",
 			"wait 0.1", "screen", "tap OnRightClick", "tap OnRightClick", "tap OnRightClick", "tap OnSelectClick", "screen", "tap btn1Clicked",
@@ -226,7 +226,7 @@ public class MenuTests : PlayerTests
 	}
 
 	[Fact]
-	public void J18_PaidHeroGrantsThatHeroOnlyAfterEarlierUnpaidTries()
+	public void PaidHeroGrantsThatHeroOnlyAfterEarlierUnpaidTries()
 	{
 		string t = RunInside(NewDataDir(), new string[0], "wait 3", "tap OnCartClick", "wait 1", "tap OnBuyClick 4", "wait 0.1", "tap OnBackClick", "wait 1",
 			"tap OnCharacterChangeClick", "wait 1", "tap OnRightClick", "tap OnSelectClick", "wait 0.1", "tap OnSelectClick",
@@ -239,7 +239,7 @@ public class MenuTests : PlayerTests
 	}
 
 	[Fact]
-	public void J18_RandomRevealsTwoDifferentHeroesThenHidesItself()
+	public void RandomRevealsTwoDifferentHeroesThenHidesItself()
 	{
 		string t = RunInside(NewDataDir(), new string[0], "wait 3", "paid ActionProductConsumed gem_100", "tap OnCharacterChangeClick", "wait 1",
 			"tap OnRandomClick", "wait 1", "screen", "tap OnOKClick", "tap OnRandomClick", "wait 1", "screen");
@@ -252,7 +252,7 @@ public class MenuTests : PlayerTests
 	}
 
 	[Fact]
-	public void J20_BackKeyAsksToQuitAndYesQuits()
+	public void BackKeyAsksToQuitAndYesQuits()
 	{
 		string t = PlayerRun.Run(NewDataDir(), 1, "wait 3", "key escape", "screen", "tap btn2Clicked", "screen", "key escape", "tap btn1Clicked", "screen");
 		string popup = PlayerRun.After(t, "screen");
@@ -264,7 +264,7 @@ public class MenuTests : PlayerTests
 	}
 
 	[Fact]
-	public void J24_CheatHandlerWarnsAndQuitsAppPauseReachesAds()
+	public void CheatHandlerWarnsAndQuitsAppPauseReachesAds()
 	{
 		string t = RunInside(NewDataDir(), new string[0], "wait 3", "pause", "resume", "tap WhatTheFuck", "screen", "tap btn1Clicked", "screen");
 		Assert.Contains("> pause\n[vungle] pause\n> resume\n[vungle] resume\n", t);

@@ -1,4 +1,4 @@
-// Issue "Battle" (shop, skills, special and doubler blocks, waves and stages, status boards): runs played through the player,
+// The shop, skills, special and doubler blocks, waves and stages, status boards: runs played through the player,
 // an interactive player process whose hero turns drag the longest chain next to the hero, read from `board`.
 using System;
 using System.Linq;
@@ -14,7 +14,7 @@ public class ShopStageTests
 	static int Damage(int blocks) { return (int)Math.Ceiling(Math.Sqrt((12 * blocks + 10 * 1.5) * 2 * 12 * blocks)); }   // hero ratio 12, attack 10
 
 	[Fact]
-	public void J6_ShopShowsBuysRefusesAndLeavesForTheNextWave()
+	public void ShopShowsBuysRefusesAndLeavesForTheNextWave()
 	{
 		using var g = Start(1);
 		string t = Play(g, s => s.Contains("state Shop"));
@@ -39,7 +39,7 @@ public class ShopStageTests
 	}
 
 	[Fact]
-	public void J7_SkillReadiesCancelsFiresAndEmptiesItsSlot()
+	public void SkillReadiesCancelsFiresAndEmptiesItsSlot()
 	{
 		using var g = Start(3);
 		Play(g, s => s.Contains("state Shop"));
@@ -62,7 +62,7 @@ public class ShopStageTests
 	}
 
 	[Fact]
-	public void J22_StatusBoardsAndItemDescription()
+	public void StatusBoardsAndItemDescription()
 	{
 		using var g = Start(5);
 		string t = Show(g, "tap OnBGClick", "wait 1", "tap ItemClicked", "wait 1");
@@ -86,7 +86,7 @@ public class ShopStageTests
 	}
 
 	[Fact]
-	public void J11_WavesThenUnlockOgreAndNextStage()
+	public void WavesThenUnlockOgreAndNextStage()
 	{
 		using var g = Start(1);
 		string t = Play(g, s => s.Contains("Mon_Goblin") && heroTurn(s));
@@ -102,7 +102,7 @@ public class ShopStageTests
 	}
 
 	[Fact]
-	public void J9_DoublerAfterStage1CountsItsChainDouble()
+	public void DoublerAfterStage1CountsItsChainDouble()
 	{
 		using var g = Start(1);
 		string t = Play(g, s => s.Contains("sprite UITutorial3"));
@@ -115,7 +115,7 @@ public class ShopStageTests
 	}
 
 	[Fact]
-	public void J8_SpecialBlocksAfterStage2FireAsACombo()
+	public void SpecialBlocksAfterStage2FireAsACombo()
 	{
 		using var g = Start(1);
 		string t = Play(g, s => s.Contains("sprite UITutorial4"));
@@ -129,7 +129,7 @@ public class ShopStageTests
 	}
 
 	[Fact]
-	public void J6_SavedUpgradesGiveAFourthSlotRareItemsAndAGemReset()
+	public void SavedUpgradesGiveAFourthSlotRareItemsAndAGemReset()
 	{
 		using var g = Upgraded(2, out string upgrades);
 		Assert.Equal(3, Regex.Matches(upgrades, "txt_upgradeStep: 1/").Count);
@@ -144,7 +144,7 @@ public class ShopStageTests
 	}
 
 	[Fact]
-	public void J11_MimicComesWithFiveTurnsAndFleesToTheShop()
+	public void MimicComesWithFiveTurnsAndFleesToTheShop()
 	{
 		using var g = Upgraded(2, out _);
 		string t = Play(g, s => s.Contains("sprite MonsterUnit/unitSprite: Mon_Mimic") && heroTurn(s));

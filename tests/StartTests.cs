@@ -1,4 +1,4 @@
-// Issue "Start": the main menu, starting a run with its first tutorials, and saved progress across restarts.
+// The start: the main menu, starting a run with its first tutorials, and saved progress across restarts.
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -8,7 +8,7 @@ public class StartTests : PlayerTests
 	static readonly string[] startRun = { "wait 4", "tap OnStartClick", "wait 8", "screen", "board" };
 
 	[Fact]
-	public void J1_MainMenuShownInReadyState()
+	public void MainMenuShownInReadyState()
 	{
 		string screen = PlayerRun.After(PlayerRun.Run(NewDataDir(), 1, "wait 4", "screen"), "screen");
 		Assert.Contains("scene Test state Ready", screen);
@@ -18,7 +18,7 @@ public class StartTests : PlayerTests
 	}
 
 	[Fact]
-	public void J2_StartRunShowsBattleAndFirstTutorials()
+	public void StartRunShowsBattleAndFirstTutorials()
 	{
 		string t = PlayerRun.Run(NewDataDir(), 1, startRun.Concat(new[] {
 			"tap OnBGClick", "wait 1", "screen", "tap OnBGClick", "wait 1", "screen", "tap OnBGClick", "wait 1", "screen" }).ToArray());
@@ -45,7 +45,7 @@ public class StartTests : PlayerTests
 	}
 
 	[Fact]
-	public void J21_ProgressIsSavedObscuredAndTutorialsSeenStaySeen()
+	public void ProgressIsSavedObscuredAndTutorialsSeenStaySeen()
 	{
 		string data = NewDataDir();
 		PlayerRun.Run(data, 1, startRun.Concat(new[] { "tap OnBGClick", "wait 1", "tap OnBGClick", "wait 1", "tap OnBGClick", "wait 1" }).ToArray());
